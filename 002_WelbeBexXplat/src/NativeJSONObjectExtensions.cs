@@ -1,0 +1,17 @@
+using System.Json;
+
+namespace WelbeBex.Xplat {
+    /// <summary>
+    /// Helpers that treat a JSON null the same as a missing key.
+    /// </summary>
+    internal static class NativeJSONObjectExtensions {
+        public static JsonValue GetValueOrNull (this JsonObject obj, string name) {
+            var value = obj.GetValue(name);
+            // A property that is present but JSON null is returned as null, so callers need only
+            // one null check.
+            if (value != null && value.JsonType == JsonType.Null)
+                value = null;
+            return value;
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+
+namespace WelbeBex.Xplat
+{
+    /// <summary>
+    /// Runs external processes and captures their text output.
+    /// </summary>
+    public static class Shell
+    {
+        /// <summary>
+        /// Invokes a process, waits for it to terminate, and then returns the standard output. A return of empty string may be a
+        /// successful call to a silent process, depending on the shell operation and how data is returned to the console.
+        /// </summary>
+        /// <param name="path">Path to the process (launcher or executable).</param>
+        /// <param name="args">Optional arguments to pass to the process at startup.</param>
+        /// <param name="maximumTime">How long the given task should block until is has closed. If null, it will block indefinitely until the process returns.</param>
+        /// <returns>Equivalent (trimmed) console text result from the final execution of the process.</returns>
+        public static string Execute(string path, string args = null, TimeSpan? maximumTime = null, bool traceOnlyLogging = false)
+        {
+            // Used only in log messages; the process receives path and args separately.
+            string linkedArgs = path + " " + args;
+            if (!traceOnlyLogging)
+                Log.Verbose("Shell.Execute(" + linkedArgs + ") started.", null);
+
+            // UseShellExecute must be false for stream redirection. Stderr is redirected so it can
+            // be logged line by line instead of printed.
+            using (var task = new Process { StartInfo = { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, FileName = path, Arguments = args } })
+            {
+                task.ErrorDataReceived += (sender, e) => { if (!traceOnlyLogging) Log.Error("Shell.Execute(" + linkedArgs + ") error: " + e.Data, null); };
+                task.Start();
+                // Stderr is read asynchronously while stdout is read synchronously below, so
+                // neither pipe can fill up and block the child.
+                task.BeginErrorReadLine();
+
+                // This blocks until the process closes stdout, usually at exit, so maximumTime
+                // only limits the wait that comes after this read, not the time spent in it.
+                string output = task.StandardOutput.ReadToEnd();
+
+                if (maximumTime != null)
+                {
+                    // Fixes a bug with a value that is greater than Int32.MaxValue
+                    if (maximumTime.Value.TotalMilliseconds > Int32.MaxValue)
+                        maximumTime = TimeSpan.FromMilliseconds(Int32.MaxValue);
+                    // The cast is safe after clamping; e.g. 30 days (2,592,000,000 ms) is clamped
+                    // to 2,147,483,647 ms, about 24.8 days. A timeout returns without killing the
+                    // process.
+                    task.WaitForExit((int) maximumTime.Value.TotalMilliseconds);
+                }
+                else task.WaitForExit();
+
+                if (!traceOnlyLogging)
+                    Log.Verbose("Shell.Execute(" + linkedArgs + ") exited.", null);
+
+                // The result is never null; a silent process gives "".
+                return output?.Trim() ?? "";
+            }
+        }
+    }
+}
