@@ -4,6 +4,9 @@ namespace WelbeBex.Xplat
 {
     public static class APILevel
     {
+		public const int LOLLIPOP = 21;
+		public const int MARSHMALLOW = 23;
+
 		/// <summary>
 		/// True when the device SDK level is equal to or above apiLevel, e.g. AtLeast(28) on API
 		/// 29.

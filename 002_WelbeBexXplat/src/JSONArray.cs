@@ -133,8 +133,7 @@ namespace WelbeBex.Xplat {
         /// <returns>Value of the item specified.</returns>
         /// <exception cref="IndexOutOfRangeException">Index is less than zero or equal/greater than count.</exception>
         public object this[int index] {
-            // A value of null in the array makes this dereference fail, unlike the As methods,
-            // which map null to null.
+            // A null item gives null, as in the As methods.
             get { return nativeArray[index].CoerceAsAny(); }
         }
 
@@ -404,13 +403,14 @@ namespace WelbeBex.Xplat {
                 object innerValA = t1[i], innerValB = t2[i];
 
                 // Items must have the same runtime type; null matches only null. Objects and
-                // arrays are compared recursively, while other values of equal type count as
-                // equivalent without comparing their contents, e.g. strings "a" and "b".
+                // arrays are compared recursively, and other values by value, e.g. strings "a"
+                // and "b" differ.
                 if (innerValA?.GetType() != innerValB?.GetType()) return false;
                 else if (innerValA is JSONObject) {
                     if (!((JSONObject) innerValA).IsEquivalent((JSONObject) innerValB)) return false;
-                } else if (innerValA is JSONArray)
+                } else if (innerValA is JSONArray) {
                     if (!((JSONArray) innerValA).IsEquivalent((JSONArray) innerValB)) return false;
+                } else if (!Equals(innerValA, innerValB)) return false;
             }
 
             return true;

@@ -7,10 +7,8 @@ namespace WelbeBex.Xplat {
     internal static class NativeJSONObjectExtensions {
         public static JsonValue GetValueOrNull (this JsonObject obj, string name) {
             var value = obj.GetValue(name);
-            // A property that is present but JSON null is returned as null, so callers need only
-            // one null check.
-            if (value != null && value.JsonType == JsonType.Null)
-                value = null;
+            // A property that is present but JSON null is already read as null by System.Json, so
+            // callers need only one null check.
             return value;
         }
     }

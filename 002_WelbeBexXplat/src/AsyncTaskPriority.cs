@@ -1,0 +1,10 @@
+namespace WelbeBex.Xplat
+{
+    public enum AsyncTaskPriority
+    {
+        Normal,
+        High,
+        Low,
+        Background
+    }
+}

@@ -1,0 +1,6 @@
+namespace WelbeBex.Xplat.Darwin
+{
+    public abstract class DarwinHostInfo : Generic.GenericHostInfo
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace WelbeBex.Xplat.Darwin
+{
+    public class DarwinSettingsStore : XMLSettingsStore
+    {
+    }
+}

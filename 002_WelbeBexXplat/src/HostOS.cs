@@ -1,0 +1,12 @@
+namespace WelbeBex.Xplat
+{
+    public enum HostOS
+    {
+        Unknown,
+        Android,
+        iOS,
+        macOS,
+        Windows,
+        Linux
+    }
+}

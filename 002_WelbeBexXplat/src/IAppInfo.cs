@@ -1,0 +1,11 @@
+using System;
+
+namespace WelbeBex.Xplat
+{
+    public interface IAppInfo
+    {
+        string Name { get; }
+        string DisplayName { get; }
+        Version Version { get; }
+    }
+}

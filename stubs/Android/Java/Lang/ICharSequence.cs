@@ -1,0 +1,7 @@
+// Stand-in for the Java runtime's java.lang.CharSequence interface, so the project builds and runs off Android.
+namespace Java.Lang
+{
+    public interface ICharSequence
+    {
+    }
+}
