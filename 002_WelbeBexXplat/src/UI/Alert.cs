@@ -185,8 +185,8 @@ namespace WelbeBex.Xplat.UI
         }
         public Alert WithSecondaryButton(string label, Action handler)
         {
-            // A secondary button given only a handler gets ButtonType.Positive.
-            return WithSecondaryButton(label, ButtonType.Positive, handler);
+            // A secondary button given only a handler keeps ButtonType.Neutral, as without one.
+            return WithSecondaryButton(label, ButtonType.Neutral, handler);
         }
         public Alert WithSecondaryButton(string label, ButtonType type)
         {

@@ -21,6 +21,12 @@ namespace WelbeBex.Xplat.UI
             where TViewController : XViewController
             => CreateViewController<TViewController>(viewController.Activity);
 
+        public static void SetContentController(this Activity activity, IViewController controller, ViewGroup parentView = null)
+            => XActivityController.SetContentController(activity, (XViewController)controller, parentView);
+
+        public static void RemoveContentController(this Activity activity)
+            => XActivityController.RemoveContentController(activity);
+
         public static TView CreateView<TView>(this Activity activity, ViewConfigurationDelegate<TView> configurationDelegate = null) where TView : class, IView
         {
             return ViewFactory.CreateView(activity, configurationDelegate);

@@ -9,7 +9,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using WelbeBex.Xplat.Core;
 
 namespace WelbeBex.Xplat.UI.Droid
 {

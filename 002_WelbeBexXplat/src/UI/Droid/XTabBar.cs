@@ -6,7 +6,6 @@ namespace WelbeBex.Xplat.UI.Droid
 	using Android.App;
 	using Android.Content;
 	using Android.Content.Res;
-	using Android.Default;
 	using Android.Graphics;
 	using Android.Graphics.Drawables;
 	using Android.Util;
@@ -390,7 +389,7 @@ namespace WelbeBex.Xplat.UI.Droid
 		{
 			if (!SuppressItemActionedEvent)
 			{
-				var args = new TabBarItemActionedEventArgs(item.ItemId);
+				var args = new TabBarItemActionedEventArgs(item.ItemId, false);
 				ItemActioned?.Invoke(this, args);
 				return args.PreventSelection;
 			}

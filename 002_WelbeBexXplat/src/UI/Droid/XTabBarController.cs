@@ -3,7 +3,6 @@ namespace WelbeBex.Xplat.UI.Droid
 	using System;
 	using System.Linq;
 	using Android.App;
-	using Android.Default;
 	using Android.Graphics;
 	using Android.Views;
 	using Android.Widget;
@@ -80,17 +79,17 @@ namespace WelbeBex.Xplat.UI.Droid
 			if (!newControllers.SequenceEqual(this.ChildControllers))
 			{
 				var removedControllers = new System.Collections.Generic.List<XViewController>(this.ChildControllers);
-				removedControllers.RemoveAll(controller => !newControllers.Contains(controller));
+				removedControllers.RemoveAll(controller => newControllers.Contains(controller));
 				foreach (var removedController in removedControllers)
 				{
-					removedController.WillMoveToParentControllerImpl(null, animated: animated);
+					removedController.WillMoveToParentControllerImpl(null, false, animated: animated);
 					removedController.RemoveFromParentController();
 				}
 				foreach (var newController in newControllers)
 				{
 					if (newController.ParentController != this)
 					{
-						this.AddChildControllerImpl(newController, animated: animated);
+						this.AddChildControllerImpl(newController, false, animated: animated);
 					}
 				}
 				this.BindTabs();

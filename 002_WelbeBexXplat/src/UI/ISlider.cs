@@ -1,0 +1,9 @@
+namespace WelbeBex.Xplat.UI
+{
+    /// <summary>
+    /// A slider.
+    /// </summary>
+    public interface ISlider : IView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace WelbeBex.Xplat.UI
+{
+	/// <summary>
+	/// How text that does not fit is cut.
+	/// </summary>
+	public enum LineTruncation
+	{
+		Clip,
+		Ellipsis,
+	}
+}
