@@ -14,12 +14,12 @@ namespace Example
         {
             Bootstrapper.Init(new Bootstrapper.Configuration { HostInfo = new LinuxHostInfo() });
 
-            var logger = new LoggerConfiguration()
+            Log.Logger = new LoggerConfiguration()
                 .Enrich.WithAppInfo()
                 .Enrich.WithHostInfo()
                 .WriteTo.Console(outputTemplate: "{Message} [{appName} {appVersion} ({appRevision}) on {device}, {operatingSystem} {operatingSystemVersion}, {screenSize} @ {screenDensity}]{NewLine}")
                 .CreateLogger();
-            logger.Information("Example started");
+            Log.Information("Example started");
 
             var json = JSONObject.Parse("{\"name\": \"WelbeBex\", \"parts\": 2}");
             json.SetInt("parts", json.GetInt("parts") + 1);

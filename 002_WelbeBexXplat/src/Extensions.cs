@@ -121,9 +121,11 @@ namespace WelbeBex.Xplat
 
         public static DateTime? CoerceAsDate(this JsonValue value, JSONDateFormat format)
         {
-            // A text without a time zone is taken as UTC, and one with a time zone is moved to UTC.
+            // A text without a time zone is taken as UTC, and one with a time zone is moved to UTC;
+            // the time zone forms also read ISO 8601's "Z" as UTC.
             DateTime date;
-            return DateTime.TryParseExact(value.CoerceAsString(), DateFormats[(int)format], CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date) ? date : (DateTime?)null;
+            var formats = new[] { DateFormats[(int)format], DateFormats[(int)format].Replace("zzz", "'Z'") };
+            return DateTime.TryParseExact(value.CoerceAsString(), formats, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date) ? date : (DateTime?)null;
         }
 
         #endregion

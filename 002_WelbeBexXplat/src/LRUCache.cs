@@ -24,9 +24,8 @@ namespace WelbeBex.Xplat
 		private int missCount;
 
 		/// <summary>
-		/// Order is by last write. The indexer setter moves a key to the end unless the same
-		/// reference is stored again, lookups never reorder, and eviction takes the front entry
-		/// first.
+		/// Order is by last use. A write or a hit in Get moves the key to the end, and eviction
+		/// takes the front entry first.
 		/// </summary>
 		private readonly LRUDictionary<TKey, TValue> dictionary = new LRUDictionary<TKey, TValue>();
 		private readonly object locker = new object();
@@ -69,6 +68,8 @@ namespace WelbeBex.Xplat
 				if (dictionary.TryGetValue(key, out value))
 				{
 					hitCount++;
+					dictionary.Remove(key);
+					dictionary[key] = value;
 					return value;
 				}
 

@@ -11,10 +11,12 @@ namespace WelbeBex.Xplat
 	{
 		public static void Verbose(object message, Exception exception = null)
 		{
+            Serilog.Log.Verbose(exception, message?.ToString());
         }
 
 		public static void Debug(object message, Exception exception = null)
 		{
+            Serilog.Log.Debug(exception, message?.ToString());
 		}
 
 		public static void Info(object message, Exception exception = null)

@@ -27,15 +27,12 @@ namespace WelbeBex.Xplat
             // be logged line by line instead of printed.
             using (var task = new Process { StartInfo = { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, FileName = path, Arguments = args } })
             {
-                task.ErrorDataReceived += (sender, e) => { if (!traceOnlyLogging) Log.Error("Shell.Execute(" + linkedArgs + ") error: " + e.Data, null); };
+                task.ErrorDataReceived += (sender, e) => { if (!traceOnlyLogging && e.Data != null) Log.Error("Shell.Execute(" + linkedArgs + ") error: " + e.Data, null); };
                 task.Start();
-                // Stderr is read asynchronously while stdout is read synchronously below, so
-                // neither pipe can fill up and block the child.
+                // Both pipes are read asynchronously, so neither can fill up and block the child.
                 task.BeginErrorReadLine();
 
-                // This blocks until the process closes stdout, usually at exit, so maximumTime
-                // only limits the wait that comes after this read, not the time spent in it.
-                string output = task.StandardOutput.ReadToEnd();
+                var output = task.StandardOutput.ReadToEndAsync();
 
                 if (maximumTime != null)
                 {
@@ -43,9 +40,10 @@ namespace WelbeBex.Xplat
                     if (maximumTime.Value.TotalMilliseconds > Int32.MaxValue)
                         maximumTime = TimeSpan.FromMilliseconds(Int32.MaxValue);
                     // The cast is safe after clamping; e.g. 30 days (2,592,000,000 ms) is clamped
-                    // to 2,147,483,647 ms, about 24.8 days. A timeout returns without killing the
+                    // to 2,147,483,647 ms, about 24.8 days. A timeout returns "" without killing the
                     // process.
-                    task.WaitForExit((int) maximumTime.Value.TotalMilliseconds);
+                    if (!task.WaitForExit((int) maximumTime.Value.TotalMilliseconds))
+                        return "";
                 }
                 else task.WaitForExit();
 
@@ -53,7 +51,7 @@ namespace WelbeBex.Xplat
                     Log.Verbose("Shell.Execute(" + linkedArgs + ") exited.", null);
 
                 // The result is never null; a silent process gives "".
-                return output?.Trim() ?? "";
+                return output.Result?.Trim() ?? "";
             }
         }
     }

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using System.Xml.Linq;
 
 namespace WelbeBex.Xplat
 {
     /// <summary>
     /// Keeps the settings in settings.xml in the app's folder under the user's application data,
-    /// read at first use. Every change is saved; saves that do not run synchronously run in the
-    /// background, one at a time.
+    /// read at first use. Every change is saved; saves that do not run synchronously run on their
+    /// own foreground thread, one at a time, so the process does not exit before they end.
     /// </summary>
     public class XMLSettingsStore : ISettingsStore
     {
@@ -184,7 +184,7 @@ namespace WelbeBex.Xplat
             if (synchronously)
                 this.Write();
             else
-                Task.Run(this.Write);
+                new Thread(this.Write).Start();
         }
 
         private void Write()

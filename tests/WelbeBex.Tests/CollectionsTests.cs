@@ -26,18 +26,19 @@ namespace WelbeBex.Tests
         }
 
         [Fact]
-        public void CacheEvictsTheOldestWriteFirst()
+        public void CacheEvictsTheLeastRecentlyUsedFirst()
         {
             var cache = new LengthCache(3);
             cache.Put("a", "1");
             cache.Put("b", "1");
             cache.Put("c", "1");
             cache.Put("b", "2");
+            cache.Get("c");
             cache.Put("d", "1");
             cache.Put("e", "1");
 
-            Assert.Equal(new[] { "a", "c" }, cache.Evicted);
-            Assert.Equal(new[] { "b", "d", "e" }, cache.Keys);
+            Assert.Equal(new[] { "a", "b" }, cache.Evicted);
+            Assert.Equal(new[] { "c", "d", "e" }, cache.Keys);
         }
 
         [Fact]

@@ -106,6 +106,15 @@ namespace WelbeBex.Tests
         }
 
         [Fact]
+        public void TimeZoneFormsReadZAsUtc()
+        {
+            var utc = new DateTimeOffset(2024, 5, 1, 10, 20, 30, TimeSpan.Zero);
+
+            Assert.Equal(utc.AddMilliseconds(123), JSONObject.Parse("{\"d\": \"2024-05-01T10:20:30.123Z\"}").GetDate("d", JSONDateFormat.ISO8601WithMillisecondsAndTimeZone));
+            Assert.Equal(utc, JSONArray.Parse("[\"2024-05-01T10:20:30Z\"]").AsDates(JSONDateFormat.ISO8601WithTimeZone)[0]);
+        }
+
+        [Fact]
         public void BytesWithByteOrderMarkAndFilesRoundTrip()
         {
             var obj = JSONObject.Parse("{\"name\": \"Zoë\"}");

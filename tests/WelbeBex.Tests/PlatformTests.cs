@@ -21,6 +21,15 @@ namespace WelbeBex.Tests
         }
 
         [Fact]
+        public void ShellStopsWaitingAtTheTimeLimit()
+        {
+            var started = DateTime.UtcNow;
+
+            Assert.Equal("", Shell.Execute("sh", "-c \"sleep 3; echo late\"", TimeSpan.FromMilliseconds(300)));
+            Assert.True(DateTime.UtcNow - started < TimeSpan.FromSeconds(2));
+        }
+
+        [Fact]
         public void LinuxHostInfoReadsThisMachine()
         {
             var hostInfo = new LinuxHostInfo();
@@ -41,8 +50,9 @@ namespace WelbeBex.Tests
             var threads = new List<int>();
             var done = new CountdownEvent(4);
             Action<string> record = (name) => { lock (ran) { ran.Add(name); threads.Add(Thread.CurrentThread.ManagedThreadId); } done.Signal(); };
+            var priority = ThreadPriority.Normal;
 
-            Async.DoInBackground(AsyncTaskPriority.Background, () => record("background"));
+            Async.DoInBackground(AsyncTaskPriority.Background, () => { priority = Thread.CurrentThread.Priority; record("background"); });
             Assert.True(SpinWait.SpinUntil(() => done.CurrentCount == 3, TimeSpan.FromSeconds(5)));
             var started = DateTime.UtcNow;
             Async.DoAfter(0.2, () => record("after"));
@@ -52,6 +62,7 @@ namespace WelbeBex.Tests
             Assert.True(done.Wait(TimeSpan.FromSeconds(5)));
             Assert.True(DateTime.UtcNow - started >= TimeSpan.FromMilliseconds(190));
             Assert.Equal(new[] { "background", "main 1", "main 2", "after" }, ran);
+            Assert.Equal(ThreadPriority.Lowest, priority);
             Assert.NotEqual(testThread, threads[0]);
             Assert.NotEqual(threads[0], threads[1]);
             Assert.Equal(threads[1], threads[2]);
@@ -67,7 +78,7 @@ namespace WelbeBex.Tests
         {
             public readonly List<LogEvent> Events = new List<LogEvent>();
 
-            public void Emit(LogEvent logEvent) => Events.Add(logEvent);
+            public void Emit(LogEvent logEvent) { lock (Events) Events.Add(logEvent); }
         }
 
         [Fact]
@@ -89,6 +100,30 @@ namespace WelbeBex.Tests
             Assert.Equal(1f.ToString("0.00"), ((ScalarValue)properties["screenDensity"]).Value);
             Assert.Equal(Bootstrapper.HostInfo.DeviceDescription, ((ScalarValue)properties["device"]).Value);
             Assert.Equal("mine", ((ScalarValue)sink.Events[1].Properties["device"]).Value);
+        }
+
+        [Fact]
+        public void GlobalLoggerWithHostInfoReturnsAndGetsShellLinesAtTheirLevels()
+        {
+            TestBootstrap.Ensure();
+            var sink = new Sink();
+            var oldLogger = Log.Logger;
+            Log.Logger = new LoggerConfiguration().MinimumLevel.Verbose().Enrich.WithHostInfo().WriteTo.Sink(sink).CreateLogger();
+            try
+            {
+                Assert.True(System.Threading.Tasks.Task.Run(() => Log.Information("one")).Wait(TimeSpan.FromSeconds(10)));
+                Shell.Execute("sh", "-c \"echo tagged >&2\"");
+
+                List<LogEvent> shellEvents;
+                lock (sink.Events)
+                    shellEvents = sink.Events.FindAll(e => e.MessageTemplate.Text.Contains("echo tagged"));
+                Assert.Equal(new[] { LogEventLevel.Verbose, LogEventLevel.Error, LogEventLevel.Verbose }, shellEvents.ConvertAll(e => e.Level));
+                Assert.EndsWith("error: tagged", shellEvents[1].MessageTemplate.Text);
+            }
+            finally
+            {
+                Log.Logger = oldLogger;
+            }
         }
     }
 }

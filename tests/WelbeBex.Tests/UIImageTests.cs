@@ -210,7 +210,9 @@ namespace WelbeBex.Tests
             cache.Put("c", NewBitmap(10, 10));
             Assert.Equal(new[] { "b", "c" }, cache.Keys);
 
-            cache.Put("d", NewBitmap(20, 10));
+            var dense = NewBitmap(20, 10);
+            dense.Density = 320;
+            cache.Put("d", dense);
             Assert.Equal(new[] { "d" }, cache.Keys);
         }
 

@@ -16,11 +16,11 @@ namespace WelbeBex.Xplat.Linux
             get
             {
                 const RegexOptions options = RegexOptions.IgnoreCase | RegexOptions.Multiline;
-                var v = Shell.Execute ("lsb_release", "-d")?.Trim();
+                var v = Shell.Execute ("lsb_release", "-d", traceOnlyLogging: true)?.Trim();
                 if (! string.IsNullOrEmpty (v)) {
                     v = Regex.Match (v, @"Description:[\s+](?<description>.+)\n?", options)?.Groups["description"]?.Value;
                 } else {
-                    v = Shell.Execute ("cat", "/etc/issue")?.Trim().Split ('\n')?.FirstOrDefault();
+                    v = Shell.Execute ("cat", "/etc/issue", traceOnlyLogging: true)?.Trim().Split ('\n')?.FirstOrDefault();
                 }
 
                 return v ?? "Unknown Linux distribution";
@@ -33,8 +33,8 @@ namespace WelbeBex.Xplat.Linux
             {
                 // Missing DMI files give empty parts, so the description falls back to "Unknown"
                 // only when both are empty.
-                var vendor = Shell.Execute ("cat", "/sys/devices/virtual/dmi/id/sys_vendor")?.Trim() ?? "";
-                var product = Shell.Execute ("cat", "/sys/devices/virtual/dmi/id/product_name")?.Trim() ?? "";
+                var vendor = Shell.Execute ("cat", "/sys/devices/virtual/dmi/id/sys_vendor", traceOnlyLogging: true)?.Trim() ?? "";
+                var product = Shell.Execute ("cat", "/sys/devices/virtual/dmi/id/product_name", traceOnlyLogging: true)?.Trim() ?? "";
                 var desc = (vendor + " " + product).Trim();
                 if (string.IsNullOrEmpty (desc)) {
                     return "Unknown";
@@ -49,9 +49,9 @@ namespace WelbeBex.Xplat.Linux
             get
             {
                 // /etc/machine-id first, then the D-Bus copy of the id.
-                var v = Shell.Execute ("cat", "/etc/machine-id")?.Trim() ?? "";
+                var v = Shell.Execute ("cat", "/etc/machine-id", traceOnlyLogging: true)?.Trim() ?? "";
                 if (string.IsNullOrEmpty (v)) {
-                    v = Shell.Execute ("cat", "/var/lib/dbus/machine-id")?.Trim() ?? "";
+                    v = Shell.Execute ("cat", "/var/lib/dbus/machine-id", traceOnlyLogging: true)?.Trim() ?? "";
                 }
 
                 if (string.IsNullOrEmpty (v)) {

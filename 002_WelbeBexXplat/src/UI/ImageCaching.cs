@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.Net.Http;
 using System.Threading;
+using Android.Graphics;
 
 namespace WelbeBex.Xplat.UI
 {
@@ -30,7 +31,8 @@ namespace WelbeBex.Xplat.UI
         protected override int SizeOf(string key, Image value)
         {
             // Assumes that each pixel contains a 32-bit RBGA value.
-            return value.Width * value.Height * 4;
+            Bitmap bitmap = value;
+            return bitmap.Width * bitmap.Height * 4;
         }
     }
 

@@ -11,8 +11,17 @@ namespace Android.OS
 
     public static class Process
     {
+        /// <summary>
+        /// Sets the calling thread's priority: above normal for Display, normal for Default, below
+        /// normal up to Background, which is the lowest.
+        /// </summary>
         public static void SetThreadPriority(ThreadPriority priority)
         {
+            System.Threading.Thread.CurrentThread.Priority =
+                priority < ThreadPriority.Default ? System.Threading.ThreadPriority.AboveNormal :
+                priority == ThreadPriority.Default ? System.Threading.ThreadPriority.Normal :
+                priority < ThreadPriority.Background ? System.Threading.ThreadPriority.BelowNormal :
+                System.Threading.ThreadPriority.Lowest;
         }
     }
 }
