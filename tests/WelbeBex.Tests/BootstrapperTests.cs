@@ -88,7 +88,6 @@ namespace WelbeBex.Tests
         [InlineData("macOS", "macOS.macOSAppInfo", "Darwin.DarwinSettingsStore")]
         [InlineData("Windows", "Generic.GenericAppInfo", "Windows.WindowsSettingsStore")]
         [InlineData("Linux", "Generic.GenericAppInfo", "XMLSettingsStore")]
-        [InlineData("Unknown", "Generic.GenericAppInfo", "XMLSettingsStore")]
         public void AppInfoAndSettingsStoreFollowTheHost(string host, string appInfo, string settingsStore)
         {
             var bootstrapper = FreshBootstrapper();

@@ -252,22 +252,47 @@ namespace WelbeBex.Tests
             Assert.Equal(ViewStates.Invisible, TabView(tabs, 1).FindDescendants<TextView>().Last().Visibility);
         }
 
-        [Fact]
-        public void ReplacedControllersGetNewTabsAndTheFirstIsSelected()
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        public void ReplacedControllersGetNewTabsAndTheFirstIsShown(int shownIndex)
         {
-            var a = new XViewController(activity) { Title = "A" };
-            var b = new XViewController(activity) { Title = "B" };
-            var c = new XViewController(activity) { Title = "C" };
+            var a = new RecordingController(activity, "a", log);
+            var b = new RecordingController(activity, "b", log);
+            var c = new RecordingController(activity, "c", log);
+            var d = new RecordingController(activity, "d", log);
             var tabs = CreateTabs(new TabBarConfiguration(), a, b);
-            tabs.SelectedIndex = 1;
+            tabs.SelectedIndex = shownIndex;
+            var shown = shownIndex == 0 ? a : b;
+            log.Clear();
 
-            tabs.Controllers = new IViewController[] { b, c };
+            tabs.Controllers = new IViewController[] { c, d };
 
-            Assert.Null(a.ParentController);
+            Assert.Null(shown.ParentController);
             Assert.Same(tabs, c.ParentController);
-            Assert.Equal(new IViewController[] { b, c }, tabs.Controllers);
-            Assert.Equal(new[] { "B", "C" }, TabTitles(tabs));
-            Assert.Same(b, tabs.SelectedController);
+            Assert.Equal(new IViewController[] { c, d }, tabs.Controllers);
+            Assert.Equal(new[] { "c", "d" }, TabTitles(tabs));
+            Assert.Same(c, tabs.SelectedController);
+            Assert.Null(shown.View.Parent);
+            Assert.NotNull(c.View.Parent);
+            Assert.Equal(RecordingController.Loaded("c").Concat(new[] { shown.Title + " disappearing", "c appearing", "c appeared", shown.Title + " disappeared" }), log);
+
+            log.Clear();
+            tabs.Controllers = new IViewController[] { c };
+            Assert.Same(c, tabs.SelectedController);
+            Assert.NotNull(c.View.Parent);
+            Assert.Empty(log);
+        }
+
+        [Fact]
+        public void RemovingATabBarContentEndsTheShownTabsTransition()
+        {
+            CreateTabs(new TabBarConfiguration(), new RecordingController(activity, "a", log), new RecordingController(activity, "b", log));
+            log.Clear();
+
+            activity.RemoveContentController();
+
+            Assert.Equal(new[] { "a disappearing", "a disappeared", "a unloaded" }, log);
         }
 
         [Fact]

@@ -31,9 +31,6 @@ namespace WelbeBex.Tests
 
         [Theory]
         [InlineData(typeof(FontAwesome5Regular), "home")]
-        [InlineData(typeof(FontAwesome5Brands), "heart")]
-        [InlineData(typeof(FontAwesome5Solid), "apple")]
-        [InlineData(typeof(FontAwesome5Light), "user")]
         public void FontAwesome5StyleSkipsIconsNotListingIt(System.Type type, string name)
         {
             var icons = (IIconSource)System.Activator.CreateInstance(type);

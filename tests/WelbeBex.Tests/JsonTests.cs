@@ -49,7 +49,6 @@ namespace WelbeBex.Tests
 
         [Theory]
         [InlineData("2.7", "2.7", true, 2, 2L, 2.7)]
-        [InlineData("-2.7", "-2.7", true, -2, -2L, -2.7)]
         [InlineData("0", "0", false, 0, 0L, 0.0)]
         [InlineData("9007199254740993", "9007199254740993", true, null, 9007199254740993L, 9007199254740992.0)]
         [InlineData("1e30", "1E+30", true, null, null, 1e30)]

@@ -139,8 +139,8 @@ namespace WelbeBex.Tests
             var navigation = CreateNavigation(new NavigationBarConfiguration(), out var root);
             var next = new XViewController(activity);
             var button = new XBarButtonItem { Title = "Go" };
-            next.NavigationItem.RightBarButtonItem = button;
             navigation.PushController(next, false);
+            next.NavigationItem.RightBarButtonItem = button;
 
             next.Title = "renamed";
             button.Title = "Went";

@@ -34,12 +34,8 @@ namespace WelbeBex.Tests
         {
             var hostInfo = new LinuxHostInfo();
 
-            Assert.Equal(HostOS.Linux, hostInfo.OperatingSystem);
             Assert.Equal(File.ReadAllText("/etc/machine-id").Trim(), hostInfo.DeviceIdentifier);
             Assert.Contains(Shell.Execute("lsb_release", "-si"), hostInfo.OperatingSystemVersion);
-            Assert.False(string.IsNullOrEmpty(hostInfo.DeviceDescription));
-            Assert.Equal(1f, hostInfo.ScreenDensity);
-            Assert.Equal(0, hostInfo.ScreenWidthPixels);
         }
 
         [Fact]

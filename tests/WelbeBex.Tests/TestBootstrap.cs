@@ -6,7 +6,7 @@ namespace WelbeBex.Tests
 {
     /// <summary>
     /// Bootstrapper.Init runs once a process: tests that need it call Ensure, which inits it on the
-    /// first call with the Linux host, an app named "WelbeBexTests" and bundled fonts in "Fonts".
+    /// first call with the Linux host, an app named "WelbeBexTests" and bundled fonts at the assets root.
     /// </summary>
     public static class TestBootstrap
     {
@@ -28,7 +28,7 @@ namespace WelbeBex.Tests
             {
                 if (done)
                     return;
-                Bootstrapper.Init(new Bootstrapper.Configuration { HostInfo = new LinuxHostInfo(), AppInfo = new AppInfo(), BundledFontsBasePath = "Fonts" });
+                Bootstrapper.Init(new Bootstrapper.Configuration { HostInfo = new LinuxHostInfo(), AppInfo = new AppInfo() });
                 done = true;
             }
         }

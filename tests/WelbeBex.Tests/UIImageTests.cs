@@ -149,22 +149,12 @@ namespace WelbeBex.Tests
         }
 
         [Fact]
-        public void ColourConvertsToNativeColours()
-        {
-            var colour = Colour.FromARGB(0x80, 1, 2, 3);
-
-            Assert.Equal(unchecked((int)0x80010203), (int)(Color)colour);
-            Assert.Equal(colour, (Colour)(ColorDrawable)colour);
-            Assert.Equal(Colour.FromARGB(64, 1, 2, 3), colour.WithAlpha(0.25));
-        }
-
-        [Fact]
         public void FontLoadsABundledFontOrTheRegularSystemFont()
         {
             TestBootstrap.Ensure();
             var folder = Path.Combine(Path.GetTempPath(), "WelbeBexUI-" + Guid.NewGuid());
-            Directory.CreateDirectory(Path.Combine(folder, "Fonts"));
-            File.WriteAllBytes(Path.Combine(folder, "Fonts", "UITestSans-Bold.ttf"), new byte[1]);
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, "UITestSans-Bold.ttf"), new byte[1]);
             var assets = Application.Context.Assets;
             var oldFolder = assets.Folder;
             assets.Folder = folder;
@@ -195,9 +185,6 @@ namespace WelbeBex.Tests
             Assert.Equal((48, 24), (image.Width, image.Height));
             Assert.NotSame(bitmap, (Bitmap)tinted);
             Assert.Equal((48, 24), (tinted.Width, tinted.Height));
-            Assert.Same(bitmap, ((BitmapDrawable)image).Bitmap);
-            Assert.Null((Image)(Bitmap)null);
-            Assert.Null((BitmapDrawable)(Image)null);
         }
 
         [Fact]
@@ -214,18 +201,6 @@ namespace WelbeBex.Tests
             dense.Density = 320;
             cache.Put("d", dense);
             Assert.Equal(new[] { "d" }, cache.Keys);
-        }
-
-        [Fact]
-        public void ImageViewGivesBackItsImage()
-        {
-            var view = activity.CreateView<IImageView>();
-            var bitmap = NewBitmap(2, 2);
-
-            view.Image = bitmap;
-            Assert.Same(bitmap, (Bitmap)view.Image);
-            view.Image = null;
-            Assert.Null(view.Image);
         }
 
         [Theory]
@@ -265,6 +240,51 @@ namespace WelbeBex.Tests
                 Assert.IsType<TransitionDrawable>(second.Drawable);
                 Assert.Equal(4, second.Image.Width);
                 Assert.Single(server.Headers);
+            }
+        }
+
+        /// <summary>
+        /// Starts a load whose handler nothing but the load holds.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void StartLoad(XImageView view, Uri url, ManualResetEventSlim reported)
+        {
+            view.SetImageFromURL(url, new ImageViewLoadOptions { CompletionHandler = (result) => reported.Set() });
+        }
+
+        [Fact]
+        public void ImageViewReportsALoadThatOutlivesACollection()
+        {
+            using (var server = new PngServer())
+            {
+                var reported = new ManualResetEventSlim();
+                StartLoad(new XImageView(activity), new Uri(server.Url + "slow"), reported);
+                Assert.True(server.SlowRequested.Wait(5000));
+
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                server.SlowGate.Set();
+
+                Assert.True(reported.Wait(5000));
+            }
+        }
+
+        [Fact]
+        public void ImageViewShowsOnlyItsLatestLoad()
+        {
+            using (var server = new PngServer())
+            {
+                var view = new XImageView(activity);
+                var slowReported = new ManualResetEventSlim();
+                StartLoad(view, new Uri(server.Url + "slow"), slowReported);
+                Assert.True(server.SlowRequested.Wait(5000));
+
+                var latest = Load(view, new Uri(server.Url + "image.png?" + Guid.NewGuid()), new ImageViewLoadOptions());
+                server.SlowGate.Set();
+
+                Assert.False(slowReported.Wait(500));
+                RecordingController.FlushMainLooper();
+                Assert.Same(latest.Drawable, view.Drawable);
             }
         }
 

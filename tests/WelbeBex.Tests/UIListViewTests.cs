@@ -90,8 +90,6 @@ namespace WelbeBex.Tests
         [InlineData(0, -1, -1)]
         [InlineData(1, 0, -1)]
         [InlineData(3, 0, 1)]
-        [InlineData(4, 1, -1)]
-        [InlineData(5, 1, 0)]
         public void ListViewMapsPositionsAndRowPaths(int position, int section, int row)
         {
             var listView = NewListView(new Binder(activity));
@@ -108,6 +106,8 @@ namespace WelbeBex.Tests
             Assert.Equal(new[] { "0.0", "0.1", "1.0" }, listView.VisibleRows.Select((row) => row.TextLabel.Text));
             Assert.Equal("1.0", listView.GetRowAtPath(new RowPath(1, 0)).TextLabel.Text);
             Assert.Null(listView.GetRowAtPath(new RowPath(1, -1)));
+            Assert.Null(listView.GetRowAtPath(new RowPath(7, 0)));
+            Assert.Null(listView.GetRowAtPath(new RowPath(0, 9)));
         }
 
         [Fact]

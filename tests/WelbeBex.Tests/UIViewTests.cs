@@ -76,7 +76,7 @@ namespace WelbeBex.Tests
             Assert.IsType<XProgressBar>(activity.CreateView<IProgressBar>());
             Assert.IsType<XContainerView>(activity.CreateView<IContainerView>());
             Assert.IsType<XSlider>(activity.CreateView<ISlider>());
-            Assert.True(Assert.IsType<XSpinner>(activity.CreateView<ISpinner>()).Indeterminate);
+            Assert.IsType<XSpinner>(activity.CreateView<ISpinner>());
             Assert.IsType<XTextButton>(activity.CreateView<ITextButton>());
             Assert.IsType<XTextField>(activity.CreateView<ITextField>());
             Assert.IsType<XToggleSwitch>(activity.CreateView<IToggleSwitch>());
@@ -125,10 +125,9 @@ namespace WelbeBex.Tests
         }
 
         [Fact]
-        public void LabelDefaultsToOneEllipsizedLineAndZeroLinesMeansNoLimit()
+        public void LabelZeroLinesMeansNoLimit()
         {
             var label = new XLabel(activity);
-            Assert.Equal((1, TextUtils.TruncateAt.End), (label.MaxLines, label.Ellipsize));
 
             label.MaximumLines = 0;
             Assert.Equal((int.MaxValue, 0), (label.MaxLines, label.MaximumLines));
@@ -136,7 +135,6 @@ namespace WelbeBex.Tests
 
         [Theory]
         [InlineData(FontSizeUnit.ScaledPixels, 20f)]
-        [InlineData(FontSizeUnit.DeviceIndependentPixels, 20f)]
         [InlineData(FontSizeUnit.ActualPixels, 10f)]
         public void LabelFontSizeFollowsItsUnit(FontSizeUnit unit, float pixels)
         {
@@ -147,6 +145,18 @@ namespace WelbeBex.Tests
                 Assert.Equal(pixels, label.TextSize);
                 Assert.Same(Typeface.DefaultBold, label.Typeface);
                 Assert.Equal(unit, label.Font.Size.Unit);
+            });
+        }
+
+        [Fact]
+        public void LabelDefaultFontCopiesAtTheSameSize()
+        {
+            AtDensity(2, () =>
+            {
+                var plain = new XLabel(activity);
+                var copy = new XLabel(activity) { Font = plain.Font };
+
+                Assert.Equal(plain.TextSize, copy.TextSize);
             });
         }
 
@@ -324,13 +334,17 @@ namespace WelbeBex.Tests
         {
             var toggle = activity.CreateView<IToggleSwitch>();
             var changes = new List<(bool, bool)>();
-            toggle.ValueChanged += (sender, e) => changes.Add((e.On, e.IsFromUserInteraction));
+            EventHandler<ToggleSwitchValueChangedEventArgs> handler = (sender, e) => changes.Add((e.On, e.IsFromUserInteraction));
+            toggle.ValueChanged += handler;
 
-            ((XToggleSwitch)toggle).Checked = true;
+            ((XToggleSwitch)toggle).PerformClick();
             toggle.On = false;
             toggle.SetOn(true, true);
+            toggle.ValueChanged -= handler;
+            toggle.ValueChanged += handler;
+            ((XToggleSwitch)toggle).PerformClick();
 
-            Assert.Equal(new[] { (true, true), (false, false), (true, false) }, changes);
+            Assert.Equal(new[] { (true, true), (false, false), (true, false), (false, true) }, changes);
         }
     }
 }

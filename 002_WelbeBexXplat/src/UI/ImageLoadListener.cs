@@ -11,13 +11,13 @@ namespace WelbeBex.Xplat.UI
 {
     class ImageLoadListener : Java.Lang.Object, IRequestListener
     {
-        readonly System.WeakReference<Action<ImageLoadResult>> completionHandlerRef;
+        readonly Action<ImageLoadResult> completionHandler;
 
         public ImageLoadListener (Action<ImageLoadResult> completionHandler)
         {
-            // A weak reference, so a pending load does not keep the handler alive; if it was
-            // collected, no result is reported.
-            this.completionHandlerRef = new System.WeakReference<Action<ImageLoadResult>> (completionHandler);
+            // Held by the pending load, so the handler stays alive until the load reports even
+            // when nothing else holds it.
+            this.completionHandler = completionHandler;
         }
         
         public bool OnLoadFailed (GlideException ex, Java.Lang.Object model, ITarget target, bool isFirstResource)
@@ -26,8 +26,7 @@ namespace WelbeBex.Xplat.UI
 
             Log.Warning ($"[XImageView] {uri} load failed.", ex);
 
-            Action<ImageLoadResult> completionHandler;
-            if (this.completionHandlerRef.TryGetTarget (out completionHandler)) {
+            if (this.completionHandler != null) {
                 // Create result.
                 var result = new ImageLoadResult (uri) {
                     Error = ex,
@@ -46,8 +45,7 @@ namespace WelbeBex.Xplat.UI
 
             Log.Verbose ($"[XImageView] {uri} loaded, via cache: {cacheSource}", null);
 
-            Action<ImageLoadResult> completionHandler;
-            if (this.completionHandlerRef.TryGetTarget (out completionHandler)) {
+            if (this.completionHandler != null) {
                 // Create result.
                 var result = new ImageLoadResult (uri) {
                     CacheSource = cacheSource

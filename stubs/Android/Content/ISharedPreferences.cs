@@ -23,7 +23,6 @@ namespace Android.Content
         ISharedPreferencesEditor PutLong(string key, long value);
         ISharedPreferencesEditor PutFloat(string key, float value);
         ISharedPreferencesEditor Remove(string key);
-        ISharedPreferencesEditor Clear();
         bool Commit();
         void Apply();
     }

@@ -47,7 +47,6 @@ namespace Android.Content
         {
             private readonly SharedPreferences owner;
             private readonly Dictionary<string, object> changes = new Dictionary<string, object>();
-            private bool clear;
 
             public Editor(SharedPreferences owner)
             {
@@ -66,18 +65,10 @@ namespace Android.Content
 
             public ISharedPreferencesEditor Remove(string key) => Put(key, null);
 
-            public ISharedPreferencesEditor Clear()
-            {
-                clear = true;
-                return this;
-            }
-
             public bool Commit()
             {
                 lock (owner.values)
                 {
-                    if (clear)
-                        owner.values.Clear();
                     foreach (var change in changes)
                     {
                         if (change.Value == null)

@@ -1,7 +1,8 @@
-// Replacement for Glide's Bumptech.Glide.RequestBuilder: fetches a PNG off the main thread, keeps it in memory by URL, and delivers it on the main thread.
+// Replacement for Glide's Bumptech.Glide.RequestBuilder: fetches a PNG off the main thread, keeps it in memory by URL, and delivers it on the main thread; a new load into a view clears the view's previous one.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Graphics;
@@ -33,6 +34,7 @@ namespace Bumptech.Glide
 
         private static readonly HttpClient client = new HttpClient();
         private static readonly Dictionary<string, Bitmap> memoryCache = new Dictionary<string, Bitmap>();
+        private static readonly ConditionalWeakTable<ImageView, ViewTarget> viewTargets = new ConditionalWeakTable<ImageView, ViewTarget>();
 
         private readonly GlideUrl model;
         private IRequestListener listener;
@@ -58,6 +60,13 @@ namespace Bumptech.Glide
         public ITarget Into(ImageView view)
         {
             var target = new ViewTarget();
+            // A new load into a view clears that view's previous request.
+            lock (viewTargets)
+            {
+                if (viewTargets.TryGetValue(view, out var previous))
+                    previous.Clear();
+                viewTargets.AddOrUpdate(view, target);
+            }
             Task.Run(() => Fetch(view, target));
             return target;
         }

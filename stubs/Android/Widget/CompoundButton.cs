@@ -1,4 +1,4 @@
-// Stand-in for Android's Android.Widget.CompoundButton: Checked raises CheckedChange when it changes.
+// Stand-in for Android's Android.Widget.CompoundButton: Checked raises CheckedChange when it changes, and a click toggles it.
 using System;
 using Android.Content;
 
@@ -34,6 +34,15 @@ namespace Android.Widget
                 isChecked = value;
                 CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
             }
+        }
+
+        /// <summary>
+        /// A click toggles Checked before the click listeners run.
+        /// </summary>
+        public override bool PerformClick()
+        {
+            Checked = !Checked;
+            return base.PerformClick();
         }
     }
 }

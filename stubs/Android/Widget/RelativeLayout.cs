@@ -32,11 +32,6 @@ namespace Android.Widget
                 rules[verb] = -1;
             }
 
-            public virtual void AddRule(LayoutRules verb, int subject)
-            {
-                rules[verb] = subject;
-            }
-
             public virtual void RemoveRule(LayoutRules verb)
             {
                 rules.Remove(verb);

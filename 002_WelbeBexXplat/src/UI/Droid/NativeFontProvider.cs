@@ -31,7 +31,7 @@ namespace WelbeBex.Xplat.UI.Droid
                     {
                         try
                         {
-                            typeface = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, directory + "/" + file);
+                            typeface = Typeface.CreateFromAsset(Android.App.Application.Context.Assets, Path.Combine(directory, file));
                         }
                         catch (Exception ex)
                         {

@@ -138,13 +138,14 @@ namespace WelbeBex.Xplat.UI.Droid {
 		}
 		
 		/// <summary>
-		/// Built lazily from the current typeface and TextSize when none has been set.
+		/// Built lazily from the current typeface and TextSize, which is in actual pixels, when none
+		/// has been set.
 		/// </summary>
 		public Font Font { get
 			{
 				if (font == null)
 				{
-					font = new Font(Typeface, TextSize);
+					font = new Font(Typeface, new FontSizeValue(TextSize, FontSizeUnit.ActualPixels));
 				}
 
 				return font;

@@ -128,7 +128,7 @@ namespace WelbeBex.Xplat.UI.Droid {
 
 			/// <summary>
 			/// Replays the same walk and stops at the first position whose running path equals the
-			/// requested one.
+			/// requested one, or gives -1 when no position has that path.
 			/// </summary>
 			internal int PositionFromRowPath (RowPath rowPath)
 			{
@@ -143,9 +143,9 @@ namespace WelbeBex.Xplat.UI.Droid {
 						current.Row++;
 					}
 					if (current == rowPath)
-						break;
+						return position;
 				}
-				return position;
+				return -1;
 			}
 
 			public override int GetItemViewType (int position)

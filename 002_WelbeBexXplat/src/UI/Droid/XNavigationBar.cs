@@ -263,6 +263,8 @@ namespace WelbeBex.Xplat.UI.Droid
         {
             if (item != null)
             {
+                // Removing first keeps a button that is bound again subscribed once.
+                item.StateChanged -= this.BarButtonItemStateChanged;
                 item.StateChanged += this.BarButtonItemStateChanged;
             }
         }
@@ -281,6 +283,10 @@ namespace WelbeBex.Xplat.UI.Droid
 
         private void ItemStateChanged(object sender, XNavigationItem.StateChangedEventArgs e)
         {
+            // A bar button set after the item was pushed is bound here, so its changes redraw the
+            // bar too.
+            BindBarButtonItemListeners(e.NavigationItem.LeftBarButtonItem as XBarButtonItem);
+            BindBarButtonItemListeners(e.NavigationItem.RightBarButtonItem as XBarButtonItem);
             // Changes to items below the top are ignored; they are picked up when that item
             // becomes top again.
             if (ReferenceEquals(e.NavigationItem, TopItem))

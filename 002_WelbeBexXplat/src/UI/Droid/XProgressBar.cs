@@ -11,7 +11,8 @@ namespace WelbeBex.Xplat.UI.Droid
     public class XProgressBar : ProgressBar, IProgressBar
     {
         public XProgressBar(Context context) : base(context)
-        {}
+        {
+        }
 
         public bool IsHidden
         {

@@ -11,7 +11,8 @@ namespace WelbeBex.Xplat.UI.Droid
     public class XSlider : SeekBar, ISlider
     {
         public XSlider(Context context) : base(context)
-        {}
+        {
+        }
 
         public bool IsHidden
         {

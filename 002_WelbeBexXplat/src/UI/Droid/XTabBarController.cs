@@ -75,9 +75,11 @@ namespace WelbeBex.Xplat.UI.Droid
 		{
 			var newControllers = controllers;
 			// Controllers present in both the old and new sets stay attached, and only new ones
-			// are added. Any change resets the selection to tab 0.
+			// are added. Any change resets the selection to tab 0, and the controller shown until
+			// then disappears unless it is the new tab 0.
 			if (!newControllers.SequenceEqual(this.ChildControllers))
 			{
+				var shownController = this.ChildControllers.ElementAtOrDefault(this.selectedIndex);
 				var removedControllers = new System.Collections.Generic.List<XViewController>(this.ChildControllers);
 				removedControllers.RemoveAll(controller => newControllers.Contains(controller));
 				foreach (var removedController in removedControllers)
@@ -93,7 +95,7 @@ namespace WelbeBex.Xplat.UI.Droid
 					}
 				}
 				this.BindTabs();
-				this.SelectViewController(0);
+				this.SelectViewController(0, shownController);
 			}
 		}
 
@@ -111,19 +113,19 @@ namespace WelbeBex.Xplat.UI.Droid
 		
 		/// <summary>
 		/// An index beyond the number of children is ignored. A negative index would throw once a
-		/// selection exists.
+		/// selection exists. A shown controller is given when the children were replaced, and
+		/// then the selection is made even when the index is unchanged.
 		/// </summary>
-		private void SelectViewController(int tabIndex)
+		private void SelectViewController(int tabIndex, XViewController shownController = null)
 		{
-			if (this.selectedIndex == -1 || tabIndex != this.selectedIndex)
+			if (this.selectedIndex == -1 || tabIndex != this.selectedIndex || shownController != null)
 			{
 				if (tabIndex < this.ChildControllers.Length)
 				{
 					var holder = this.controllerContentView;
 					if (holder != null)
 					{
-						var oldSelectedViewController = this.ChildControllers.ElementAtOrDefault(this.selectedIndex);
-						var oldSelectedView = oldSelectedViewController?.View;
+						var oldSelectedViewController = shownController ?? this.ChildControllers.ElementAtOrDefault(this.selectedIndex);
 						this.selectedIndex = tabIndex;
 						// Setting SelectedItemId can raise the tab bar's selected event, which
 						// calls back into this method. The index is updated first so that nested
@@ -131,6 +133,7 @@ namespace WelbeBex.Xplat.UI.Droid
 						this.tabBar.BottomNavigationView.SelectedItemId = tabIndex;
 						var selectedViewController = this.ChildControllers[this.selectedIndex];
 						var selectedView = selectedViewController.View;
+						var oldSelectedView = oldSelectedViewController != selectedViewController ? oldSelectedViewController?.View : null;
 						// Transition order is: old view begins disappearing, new view appears
 						// fully, then the old view ends.
 						if (oldSelectedView != null)

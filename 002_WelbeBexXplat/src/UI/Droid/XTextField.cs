@@ -191,7 +191,7 @@ namespace WelbeBex.Xplat.UI.Droid
             {
                 if (font == null)
                 {
-                    font = new Font(Typeface, TextSize);
+                    font = new Font(Typeface, new FontSizeValue(TextSize, FontSizeUnit.ActualPixels));
                 }
                 return font;
             }

@@ -99,25 +99,15 @@ namespace WelbeBex.Xplat.UI.Droid
 
         public event EventHandler<ToggleSwitchValueChangedEventArgs> ValueChanged
         {
+            // The native listener stays attached for the switch's lifetime, so handlers added
+            // again later still hear the user's flips.
             add
             {
                 valueChangedHandlers.Add(value);
-                // Checked after Add, so the count is never zero here and this line never
-                // subscribes.
-                if (valueChangedHandlers.Count == 0)
-                {
-                    CheckedChange += OnCheckedChange;
-                }
             }
             remove
             {
                 valueChangedHandlers.Remove(value);
-                if (valueChangedHandlers.Count == 0)
-                {
-                    // Removing the last handler detaches the listener that the constructor
-                    // attached.
-                    CheckedChange -= OnCheckedChange;
-                }
             }
         }
 

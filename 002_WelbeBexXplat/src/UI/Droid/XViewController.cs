@@ -31,6 +31,7 @@ namespace WelbeBex.Xplat.UI.Droid
         private string title;
         private int appearanceTransitionStack;
         private bool appearanceTransitionIsAnimated;
+        private bool appearanceTransitionIsForwarded;
         private bool viewIsAppearing;
         private bool isUpdating;
         private bool disposed;
@@ -203,8 +204,10 @@ namespace WelbeBex.Xplat.UI.Droid
                 appearanceTransitionStack = 1;
                 appearanceTransitionIsAnimated = animated;
                 viewIsAppearing = isAppearing;
+                // The matching end forwards exactly when this begin does.
+                appearanceTransitionIsForwarded = ShouldAutomaticallyForwardAppearanceMethods || forceAutomaticallyForwardAppearanceMethods;
 
-                if (ShouldAutomaticallyForwardAppearanceMethods || forceAutomaticallyForwardAppearanceMethods)
+                if (appearanceTransitionIsForwarded)
                 {
                     // Forwarded only to children whose view is loaded, so hidden children are not
                     // forced to load.
@@ -245,7 +248,7 @@ namespace WelbeBex.Xplat.UI.Droid
 
                 if (appearanceTransitionStack == 0)
                 {
-                    if (ShouldAutomaticallyForwardAppearanceMethods)
+                    if (appearanceTransitionIsForwarded)
                     {
                         // Children end before this controller, so they report appeared or
                         // disappeared first.

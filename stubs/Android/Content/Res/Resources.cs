@@ -23,9 +23,29 @@ namespace Android.Content.Res
             return id;
         }
 
+        /// <summary>
+        /// Only the bottom navigation height is known; any other id throws, as on Android.
+        /// </summary>
         public int GetDimensionPixelSize(int id)
         {
+            if (id != identifiers["design_bottom_navigation_height"])
+                throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
             return (int)(TypedValue.ApplyDimension(ComplexUnitType.Dip, 56, DisplayMetrics) + 0.5f);
+        }
+
+        /// <summary>
+        /// True for the ids of the drawables that GetIdentifier hands out.
+        /// </summary>
+        internal static bool IsDrawable(int id)
+        {
+            return id == identifiers["abc_ic_ab_back_material"] || id == identifiers["abc_ic_ab_back_mtrl_am_alpha"];
+        }
+
+        public class NotFoundException : System.Exception
+        {
+            public NotFoundException(string name) : base(name)
+            {
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
-// Replacement for the support library's Android.Support.V4.Content.ContextCompat: resources give a blank drawable.
+// Replacement for the support library's Android.Support.V4.Content.ContextCompat: the drawables that Resources.GetIdentifier names give a blank drawable, other ids throw.
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 
@@ -9,6 +10,8 @@ namespace Android.Support.V4.Content
     {
         public static Drawable GetDrawable(Context context, int id)
         {
+            if (!Resources.IsDrawable(id))
+                throw new Resources.NotFoundException("Resource ID #0x" + id.ToString("x"));
             return new ColorDrawable(Color.Transparent);
         }
     }
