@@ -29,7 +29,7 @@ namespace Android.Content.Res
         public int GetDimensionPixelSize(int id)
         {
             if (id != identifiers["design_bottom_navigation_height"])
-                throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
+                throw new NotFoundException(id);
             return (int)(TypedValue.ApplyDimension(ComplexUnitType.Dip, 56, DisplayMetrics) + 0.5f);
         }
 
@@ -43,7 +43,7 @@ namespace Android.Content.Res
 
         public class NotFoundException : System.Exception
         {
-            public NotFoundException(string name) : base(name)
+            public NotFoundException(int id) : base("Resource ID #0x" + id.ToString("x"))
             {
             }
         }

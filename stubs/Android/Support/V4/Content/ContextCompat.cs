@@ -11,7 +11,7 @@ namespace Android.Support.V4.Content
         public static Drawable GetDrawable(Context context, int id)
         {
             if (!Resources.IsDrawable(id))
-                throw new Resources.NotFoundException("Resource ID #0x" + id.ToString("x"));
+                throw new Resources.NotFoundException(id);
             return new ColorDrawable(Color.Transparent);
         }
     }
