@@ -133,6 +133,25 @@ namespace WelbeBex.Tests
             Assert.Null(presenting.PresentedController);
             Assert.Null(presented.PresentingController);
             Assert.Equal(RecordingController.Loaded("b").Concat(new[] { "b appearing", "b appeared", "b disappearing", "b disappeared", "b unloaded" }), log);
+
+            // Presented again without animation, the view shows in place.
+            presenting.PresentController(presented, false);
+            Assert.Equal((1f, 0f), (presented.View.Alpha, presented.View.TranslationY));
+        }
+
+        [Fact]
+        public void CompletionCanDismissAndPresentAgain()
+        {
+            var presenting = new XViewController(activity);
+            var first = new XViewController(activity);
+            var second = new XViewController(activity);
+
+            presenting.PresentController(first, false, () => presenting.DismissController(false, () => presenting.PresentController(second, false)));
+
+            Assert.Same(second, presenting.PresentedController);
+            Assert.Null(first.PresentingController);
+            Assert.Equal(1, Content.ChildCount);
+            Assert.Same(second.View, Content.GetChildAt(0));
         }
 
         [Fact]

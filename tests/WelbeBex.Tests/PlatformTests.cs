@@ -11,6 +11,15 @@ using Xunit;
 
 namespace WelbeBex.Tests
 {
+    /// <summary>
+    /// A test here may change PATH for the whole process, so the collection runs alone.
+    /// </summary>
+    [CollectionDefinition("Alone", DisableParallelization = true)]
+    public class AloneCollection
+    {
+    }
+
+    [Collection("Alone")]
     public class PlatformTests
     {
         [Fact]
@@ -36,6 +45,21 @@ namespace WelbeBex.Tests
 
             Assert.Equal(File.ReadAllText("/etc/machine-id").Trim(), hostInfo.DeviceIdentifier);
             Assert.Contains(Shell.Execute("lsb_release", "-si"), hostInfo.OperatingSystemVersion);
+
+            // Without lsb_release on PATH, the first line of /etc/issue.
+            var path = Environment.GetEnvironmentVariable("PATH");
+            var bin = Directory.CreateTempSubdirectory().FullName;
+            File.CreateSymbolicLink(Path.Combine(bin, "cat"), "/usr/bin/cat");
+            Environment.SetEnvironmentVariable("PATH", bin);
+            try
+            {
+                Assert.Equal(File.ReadAllText("/etc/issue").Trim().Split('\n')[0], hostInfo.OperatingSystemVersion);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(bin, true);
+            }
         }
 
         [Fact]

@@ -111,6 +111,18 @@ namespace WelbeBex.Tests
         }
 
         [Fact]
+        public void RowShowsTheSameAccessoryOnceWhenSetAgain()
+        {
+            var row = (XListViewRow)activity.CreateView<IListViewRow>();
+            var accessory = activity.CreateView<ILabel>();
+
+            row.AccessoryView = accessory;
+            row.AccessoryView = accessory;
+
+            Assert.Single(row.FindDescendants<XLabel>(), (label) => label == accessory);
+        }
+
+        [Fact]
         public void ListViewSeparatorsShowByDefaultAndComeBackInGrey()
         {
             var listView = NewListView(new Binder(activity));

@@ -321,12 +321,13 @@ namespace WelbeBex.Tests
         {
             var field = new XTextField(activity) { IsMasked = true, IsMultiLine = true };
 
-            Assert.Equal(InputTypes.TextVariationPassword, field.InputType);
+            Assert.Equal(InputTypes.ClassText | InputTypes.TextVariationPassword, field.InputType);
+            Assert.True(field.IsMasked);
             Assert.IsType<PasswordTransformationMethod>(field.TransformationMethod);
             Assert.Equal(GravityFlags.Top, field.Gravity);
 
             field.IsMasked = false;
-            Assert.Equal(((InputTypes)0, (ITransformationMethod)null), (field.InputType, field.TransformationMethod));
+            Assert.Equal((InputTypes.ClassText, (ITransformationMethod)null), (field.InputType, field.TransformationMethod));
         }
 
         [Fact]
@@ -343,8 +344,16 @@ namespace WelbeBex.Tests
             toggle.ValueChanged -= handler;
             toggle.ValueChanged += handler;
             ((XToggleSwitch)toggle).PerformClick();
-
             Assert.Equal(new[] { (true, true), (false, false), (true, false), (false, true) }, changes);
+
+            // A handler may unsubscribe itself while being told; the others are still told.
+            EventHandler<ToggleSwitchValueChangedEventArgs> once = null;
+            once = (sender, e) => toggle.ValueChanged -= once;
+            toggle.ValueChanged -= handler;
+            toggle.ValueChanged += once;
+            toggle.ValueChanged += handler;
+            ((XToggleSwitch)toggle).PerformClick();
+            Assert.Equal((true, true), changes.Last());
         }
     }
 }

@@ -16,7 +16,13 @@ namespace WelbeBex.Xplat.Linux
             get
             {
                 const RegexOptions options = RegexOptions.IgnoreCase | RegexOptions.Multiline;
-                var v = Shell.Execute ("lsb_release", "-d", traceOnlyLogging: true)?.Trim();
+                string v;
+                try {
+                    v = Shell.Execute ("lsb_release", "-d", traceOnlyLogging: true)?.Trim();
+                } catch (System.ComponentModel.Win32Exception) {
+                    // lsb_release is not installed.
+                    v = null;
+                }
                 if (! string.IsNullOrEmpty (v)) {
                     v = Regex.Match (v, @"Description:[\s+](?<description>.+)\n?", options)?.Groups["description"]?.Value;
                 } else {

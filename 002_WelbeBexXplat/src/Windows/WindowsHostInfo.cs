@@ -51,11 +51,13 @@ namespace WelbeBex.Xplat.Windows
         /// </summary>
         private static string InitDeviceIdentifier()
         {
-            var sqemKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Cryptography");
-            if (sqemKey != null)
+            using (var sqemKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Cryptography"))
             {
-                Console.WriteLine(sqemKey.GetValue("MachineGuid"));
-                return sqemKey.GetValue("MachineGuid") as string;
+                if (sqemKey != null)
+                {
+                    Console.WriteLine(sqemKey.GetValue("MachineGuid"));
+                    return sqemKey.GetValue("MachineGuid") as string;
+                }
             }
 
             return null;

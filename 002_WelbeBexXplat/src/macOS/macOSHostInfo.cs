@@ -61,13 +61,14 @@ namespace WelbeBex.Xplat.macOS
             {
                 // https://support.apple.com/en-gb/HT201517
                 string modelName = null;
-                // Empty or missing profiler output falls back to the base description.
+                // Empty or missing profiler output, or output without a model line, falls back to
+                // the base description.
                 if (! string.IsNullOrEmpty (HardwareDataTypeProfile)) {
                     const RegexOptions options = RegexOptions.IgnoreCase | RegexOptions.Multiline;
                     // The value runs to the end of the line because Multiline lets "." stop at the
                     // newline.
-                    modelName = Regex.Match (HardwareDataTypeProfile, @"Model Identifier:[\s+](?<device>.+)", options)
-                                     ?.Groups["device"]?.Value;
+                    var match = Regex.Match (HardwareDataTypeProfile, @"Model Identifier:[\s+](?<device>.+)", options);
+                    modelName = match.Success ? match.Groups["device"].Value : null;
                 }
 
                 return modelName ?? base.DeviceDescription;
@@ -81,11 +82,11 @@ namespace WelbeBex.Xplat.macOS
                 string serial = null;
                 if (! string.IsNullOrEmpty (HardwareDataTypeProfile)) {
                     const RegexOptions options = RegexOptions.IgnoreCase | RegexOptions.Multiline;
-                    serial = Regex.Match (HardwareDataTypeProfile, @"Hardware UUID:[\s+](?<uuid>.+)", options)
-                                  ?.Groups["uuid"]?.Value;
+                    var match = Regex.Match (HardwareDataTypeProfile, @"Hardware UUID:[\s+](?<uuid>.+)", options);
+                    serial = match.Success ? match.Groups["uuid"].Value : null;
                 }
 
-                // Falls back to "unknown" when profiler output is empty.
+                // Falls back to "unknown" when profiler output is empty or has no UUID line.
                 return serial ?? "unknown";
             }
         }

@@ -6,6 +6,7 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
+        ClassText = 1,
         TextVariationPassword = 128
     }
 }

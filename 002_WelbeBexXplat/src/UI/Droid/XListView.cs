@@ -245,6 +245,19 @@ namespace WelbeBex.Xplat.UI.Droid {
 						height = binder.GetRowHeight (rowPath);
 						view = rowHolder.View;
 						break;
+
+					case ItemType.Header:
+					case ItemType.Footer:
+						// A recycled holder may still hold an earlier header or footer, so the
+						// current one takes its place.
+						var slotView = (AndroidView)(ItemTypes [position] == ItemType.Header ? GetListView ().HeaderView : GetListView ().FooterView);
+						var slot = (XContainerView)holder.ItemView;
+						if (slot.GetChildAt (0) != slotView) {
+							slot.RemoveAllViews ();
+							(slotView.Parent as ViewGroup)?.RemoveView (slotView);
+							slot.AddView (slotView, -1, slotView.LayoutParameters?.Height ?? -1);
+						}
+						break;
 				}
 
 				height = height.dp ();

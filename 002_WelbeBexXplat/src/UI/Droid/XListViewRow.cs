@@ -165,10 +165,11 @@ namespace WelbeBex.Xplat.UI.Droid {
             }
             set {
                 // The previous accessory is removed from its parent before a replacement is added;
-                // assigning the same instance again skips the removal.
-                if (this.accessoryView != null && (object)this.accessoryView != value) {
+                // the same instance assigned again is removed and added back.
+                if (this.accessoryView != null) {
                     (this.accessoryView.Parent as ViewGroup)?.RemoveView(this.accessoryView);
                 }
+                this.accessoryView = value as View;
 
                 if (value != null) {
                     // Only Android views can be placed in the layout, so any other IView is
@@ -177,9 +178,6 @@ namespace WelbeBex.Xplat.UI.Droid {
                         throw new ArgumentException("AccessoryView must be an Android.Views.View (or subclass) instance.");
                     }
 
-                    // Setting null removes the current accessory from the layout but leaves the
-                    // old reference in this field.
-                    this.accessoryView = value as View;
                     // Added last, so the accessory always sits after the text stack at the
                     // trailing edge.
                     this.layout.AddView(this.accessoryView, ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent, 0, config => {

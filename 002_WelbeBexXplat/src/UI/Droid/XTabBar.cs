@@ -187,7 +187,8 @@ namespace WelbeBex.Xplat.UI.Droid
 			}
 			if (configuration.LabelVerticalOffset != 0)
 			{
-				var textViews = nativeBar.FindDescendants<TextView>();
+				// Badges keep the offset that NudgeBadge gives them.
+				var textViews = nativeBar.FindDescendants<TextView>().Where(view => !(view is Badge));
 				foreach (var textView in textViews)
 				{
 					textView.TranslationY = DroidExtensions.dp(configuration.LabelVerticalOffset);
@@ -362,10 +363,10 @@ namespace WelbeBex.Xplat.UI.Droid
 					setShiftingModeMethod.Invoke(view, false);
 					setShiftingModeMethod.Accessible = false;
 
-					// Reset the checked value of each item.
+					// Set the checked value of each item again: only the selected tab is checked.
 					var setCheckedMethod = view.Class.GetDeclaredMethod("setChecked", Java.Lang.Boolean.Type);
 					setCheckedMethod.Accessible = true;
-					setCheckedMethod.Invoke(view, false);
+					setCheckedMethod.Invoke(view, i == nativeBar.SelectedItemId);
 					setCheckedMethod.Accessible = false;
 				}
 			}

@@ -287,21 +287,21 @@ namespace WelbeBex.Xplat.UI.Droid
         {
             get
             {
-                // Compares the whole InputType, so any extra flags combined with the password
-                // variation read as not masked.
-                return InputType == InputTypes.TextVariationPassword;
+                // Compares the whole InputType, so any extra flags combined with the text class
+                // and password variation read as not masked.
+                return InputType == (InputTypes.ClassText | InputTypes.TextVariationPassword);
             }
             set
             {
                 if (value)
                 {
-                    InputType = InputTypes.TextVariationPassword;
+                    InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
                     TransformationMethod = new Android.Text.Method.PasswordTransformationMethod();
                 }
                 else
                 {
-                    // Zero InputType clears every input class as well as the password variation.
-                    InputType = (InputTypes)0;
+                    // Plain text input: the text class without the password variation.
+                    InputType = InputTypes.ClassText;
                     TransformationMethod = null;
                 }
             }

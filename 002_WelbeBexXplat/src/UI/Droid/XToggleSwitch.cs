@@ -24,9 +24,9 @@ namespace WelbeBex.Xplat.UI.Droid
 
         private void Notify(bool on, bool isFromUserInteraction)
         {
-            // Handlers run in subscription order; a handler that subscribes or unsubscribes during
-            // the loop changes the list being enumerated and throws.
-            foreach (EventHandler<ToggleSwitchValueChangedEventArgs> handler in valueChangedHandlers)
+            // Handlers run in subscription order, from a copy of the list, so a handler may
+            // subscribe or unsubscribe during the loop; the change applies from the next value.
+            foreach (EventHandler<ToggleSwitchValueChangedEventArgs> handler in valueChangedHandlers.ToArray())
             {
                 handler.Invoke(this, new ToggleSwitchValueChangedEventArgs(on, isFromUserInteraction));
             }

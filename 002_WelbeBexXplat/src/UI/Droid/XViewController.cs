@@ -493,12 +493,15 @@ namespace WelbeBex.Xplat.UI.Droid
                 descendantController.OnViewAppearingShared(animated);
                 descendantController.OnViewAppearingNative(animated);
                 decor.AddView(view);
+                // Set before completion can run, so a completion sees the presented controller
+                // and an animated present has it while still running.
+                presentedController = descendantController;
                 Action complete = delegate ()
                 {
                     descendantController.OnViewAppearedShared(animated);
                     descendantController.OnViewAppearedNative(animated);
-                    completion?.Invoke();
                     isUpdating = false;
+                    completion?.Invoke();
                 };
                 if (animated)
                 {
@@ -521,9 +524,6 @@ namespace WelbeBex.Xplat.UI.Droid
                 {
                     complete();
                 }
-                // Set after starting the animation, so it is already set while an animated present
-                // is still running.
-                presentedController = descendantController;
             }
         }
 
@@ -551,6 +551,10 @@ namespace WelbeBex.Xplat.UI.Droid
                         Action complete = delegate ()
                         {
                             (controllerView.Parent as Android.Views.ViewGroup)?.RemoveView(controllerView);
+                            // The dismiss animation's end values are undone, so a later present
+                            // without animation shows the view in place.
+                            controllerView.Alpha = 1;
+                            controllerView.TranslationY = 0;
                             presented.OnViewDisappearedShared(animated);
                             presented.OnViewDisappearedNative(animated);
                             presented.OnViewUnloadedShared();
@@ -565,8 +569,8 @@ namespace WelbeBex.Xplat.UI.Droid
                             presented.PresentingController = null;
                             presented = null;
                             presentedController = null;
-                            completion?.Invoke();
                             isUpdating = false;
+                            completion?.Invoke();
                         };
                         presented.OnViewDisappearingShared(animated);
                         presented.OnViewDisappearingNative(animated);
