@@ -14,6 +14,6 @@ namespace Serilog
             => configuration.With<AppInfoEnricher>();
 
         public static LoggerConfiguration WithHostInfo(this LoggerEnrichmentConfiguration configuration)
-            => configuration.With<HostInfoInfoEnricher>();
+            => configuration.With<HostInfoEnricher>();
     }
 }

@@ -7,7 +7,7 @@ namespace WelbeBex.Xplat
     /// Host details are read from Bootstrapper on the first event and cached for all later events.
     /// Values already set on an event are not overwritten.
     /// </summary>
-    internal class HostInfoInfoEnricher : ILogEventEnricher
+    internal class HostInfoEnricher : ILogEventEnricher
     {
         private LogEventProperty device;
         private LogEventProperty operatingSystem;
