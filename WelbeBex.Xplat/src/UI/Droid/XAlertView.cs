@@ -42,7 +42,7 @@ namespace WelbeBex.Xplat.UI.Droid
             background.SetColor((int)(Color)configuration.BackgroundColour);
             background.SetCornerRadius(DroidExtensions.dp(configuration.CornerRadius));
             box.Background = background;
-            mask.AddView(box, new FrameLayout.LayoutParams(-1, -2, GravityFlags.Center));
+            mask.AddView(box, new FrameLayout.LayoutParams(Sizing.Match, Sizing.Wrap, GravityFlags.Center));
 
             var header = new FrameLayout(activity);
             View icon;
@@ -65,8 +65,8 @@ namespace WelbeBex.Xplat.UI.Droid
                     icon = CreateModeIcon(activity, "i", configuration.InfoModeIconColour);
                     break;
             }
-            header.AddView(icon, new FrameLayout.LayoutParams(-2, -2, GravityFlags.Center));
-            box.AddView(header, new LinearLayout.LayoutParams(-1, DroidExtensions.dp(64)));
+            header.AddView(icon, new FrameLayout.LayoutParams(Sizing.Wrap, Sizing.Wrap, GravityFlags.Center));
+            box.AddView(header, new LinearLayout.LayoutParams(Sizing.Match, DroidExtensions.dp(64)));
 
             if (alert.TopCustomView != null)
             {
@@ -116,11 +116,11 @@ namespace WelbeBex.Xplat.UI.Droid
                             break;
                     }
                     textButton.Actioned += (sender, e) => Close(index, button.Handler);
-                    box.AddView(textButton, new LinearLayout.LayoutParams(-1, DroidExtensions.dp(configuration.ButtonHeight)));
+                    box.AddView(textButton, new LinearLayout.LayoutParams(Sizing.Match, DroidExtensions.dp(configuration.ButtonHeight)));
                 }
             }
 
-            ((ViewGroup)activity.FindViewById(Android.Resource.Id.Content)).AddView(mask, -1, -1);
+            ((ViewGroup)activity.FindViewById(Android.Resource.Id.Content)).AddView(mask, Sizing.Match, Sizing.Match);
         }
 
         /// <summary>

@@ -74,7 +74,7 @@ namespace WelbeBex.Xplat.UI.Droid
             this.SetOnClickListener(handler);
 
             fillButton = new XTextButton(context);
-            this.AddView(fillButton, -1, -1);
+            this.AddView(fillButton, Sizing.Match, Sizing.Match);
 
             textLabel = new XLabel(context);
             textLabel.Visibility = ViewStates.Gone;
@@ -116,16 +116,16 @@ namespace WelbeBex.Xplat.UI.Droid
                             {
                                 Clickable = false
                             };
-                            this.AddView(linearLayout, -2, -2, (config) =>
+                            this.AddView(linearLayout, Sizing.Wrap, Sizing.Wrap, (config) =>
                             {
                                 config.Gravity = GravityFlags.Center;
                             });
                         }
 
-                        linearLayout.AddView(iconView, -2, -2, (config) =>
+                        linearLayout.AddView(iconView, Sizing.Wrap, Sizing.Wrap, (config) =>
                         {
                         });
-                        linearLayout.AddView(textLabel, -2, -2, (config) =>
+                        linearLayout.AddView(textLabel, Sizing.Wrap, Sizing.Wrap, (config) =>
                         {
                         });
                         break;
@@ -139,10 +139,10 @@ namespace WelbeBex.Xplat.UI.Droid
                             {
                                 Clickable = false
                             };
-                            AddView(relativeLayout, -1, -1);
+                            AddView(relativeLayout, Sizing.Match, Sizing.Match);
                         }
 
-                        relativeLayout.AddView<RelativeLayout.LayoutParams>(iconView, -2, -2, (config) =>
+                        relativeLayout.AddView<RelativeLayout.LayoutParams>(iconView, Sizing.Wrap, Sizing.Wrap, (config) =>
                         {
                             // Rules are toggled both ways because the icon may have been placed
                             // for the opposite side before.
@@ -168,7 +168,7 @@ namespace WelbeBex.Xplat.UI.Droid
                         }
 
                         textLabel.SetPadding(padding.dp(), 0, padding.dp(), 0);
-                        relativeLayout.AddView<RelativeLayout.LayoutParams>(textLabel, -2, -2, (config) =>
+                        relativeLayout.AddView<RelativeLayout.LayoutParams>(textLabel, Sizing.Wrap, Sizing.Wrap, (config) =>
                         {
                             config.AddRule(LayoutRules.CenterInParent);
                         });

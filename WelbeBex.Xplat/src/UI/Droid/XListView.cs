@@ -183,9 +183,9 @@ namespace WelbeBex.Xplat.UI.Droid {
 								// its previous container before being added here.
 								if(headerView.Parent != null && headerView.Parent != container)
 									((ViewGroup)headerView.Parent).RemoveView (headerView);
-								// Uses the header's own height, or -1 when it has no layout
-								// params.
-								container.AddView (headerView,-1 , headerView.LayoutParameters?.Height ?? -1);
+								// Uses the header's own height, or matches the parent when it
+								// has no layout params.
+								container.AddView (headerView, Sizing.Match, headerView.LayoutParameters?.Height ?? Sizing.Match);
 							}
 						}
 						holder = new TypedViewHolder<AndroidView> (container);
@@ -197,7 +197,7 @@ namespace WelbeBex.Xplat.UI.Droid {
 								AndroidView footerView = ((AndroidView)listView.FooterView);
 								if(footerView.Parent != null && footerView.Parent != container)
 									((ViewGroup)footerView.Parent).RemoveView (footerView);
-								container.AddView (footerView, -1 , footerView.LayoutParameters?.Height ?? -1);
+								container.AddView (footerView, Sizing.Match, footerView.LayoutParameters?.Height ?? Sizing.Match);
 							}
 						}
 						holder = new TypedViewHolder<AndroidView> (container);
@@ -224,7 +224,7 @@ namespace WelbeBex.Xplat.UI.Droid {
 							// If the binder creates no section header, binding and the height
 							// change are skipped for this item.
 							if(sectionHeader!=null)
-								((sectionHeaderHolder.ItemView as XContainerView)).AddView(sectionHeader, -1 ,-1);
+								((sectionHeaderHolder.ItemView as XContainerView)).AddView(sectionHeader, Sizing.Match, Sizing.Match);
 							sectionHeaderHolder.View = sectionHeader;
 						}
 
@@ -238,7 +238,7 @@ namespace WelbeBex.Xplat.UI.Droid {
 						var rowHolder = holder as TypedViewHolder<XListViewRow>;
 						if (rowHolder.View == null) {
 							var row = (XListViewRow)binder.CreateRowWithTypeCheck (typeof (XListViewRow), rowPath);
-							((rowHolder.ItemView as XContainerView)).AddView(row, -1 ,-1);
+							((rowHolder.ItemView as XContainerView)).AddView(row, Sizing.Match, Sizing.Match);
 							rowHolder.View = row;
 						}
 						binder.BindRow (rowPath, rowHolder.View);
@@ -255,7 +255,7 @@ namespace WelbeBex.Xplat.UI.Droid {
 						if (slot.GetChildAt (0) != slotView) {
 							slot.RemoveAllViews ();
 							(slotView.Parent as ViewGroup)?.RemoveView (slotView);
-							slot.AddView (slotView, -1, slotView.LayoutParameters?.Height ?? -1);
+							slot.AddView (slotView, Sizing.Match, slotView.LayoutParameters?.Height ?? Sizing.Match);
 						}
 						break;
 				}

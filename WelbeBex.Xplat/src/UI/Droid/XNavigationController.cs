@@ -39,11 +39,11 @@ namespace WelbeBex.Xplat.UI.Droid
 		internal override void ViewDidLoad()
 		{
 			var holder = new LinearLayout(this.Activity) { Orientation = Orientation.Vertical };
-			this.View.AddView(holder, -1, -1);
-			holder.AddView(this.navigationBar, new LinearLayout.LayoutParams(-1, DroidExtensions.dp(56), 0));
+			this.View.AddView(holder, Sizing.Match, Sizing.Match);
+			holder.AddView(this.navigationBar, new LinearLayout.LayoutParams(Sizing.Match, DroidExtensions.dp(56), 0));
 
 			this.controllerContentView = new XContainerView(this.Activity);
-			holder.AddView(this.controllerContentView, new LinearLayout.LayoutParams(-1, 0, 1.0f));
+			holder.AddView(this.controllerContentView, new LinearLayout.LayoutParams(Sizing.Match, 0, 1.0f));
 
 			base.ViewDidLoad();
 			this.ShowTopController(null, false);
@@ -93,7 +93,7 @@ namespace WelbeBex.Xplat.UI.Droid
 				oldTopController?.BeginAppearanceTransition(false, animated);
 				holder.RemoveAllViews();
 				topController.BeginAppearanceTransition(true, animated);
-				holder.AddView(topController.View, new ViewGroup.LayoutParams(-1, -1));
+				holder.AddView(topController.View, new ViewGroup.LayoutParams(Sizing.Match, Sizing.Match));
 				topController.EndAppearanceTransition();
 				oldTopController?.EndAppearanceTransition();
 			}

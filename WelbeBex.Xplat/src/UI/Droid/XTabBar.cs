@@ -36,7 +36,7 @@ namespace WelbeBex.Xplat.UI.Droid
 			nativeBar.NavigationItemSelected += TabSelected;
 			nativeBar.NavigationItemReselected += TabReselected;
 
-			AddView(nativeBar, -1, -1);
+			AddView(nativeBar, Sizing.Match, Sizing.Match);
 		}
 
 		public Android.Support.Design.Widget.BottomNavigationView BottomNavigationView => nativeBar;
@@ -56,7 +56,7 @@ namespace WelbeBex.Xplat.UI.Droid
 			this.configuration = configuration ?? throw new ArgumentNullException(nameof(configuration));
 
 			Background = (ColorDrawable)(configuration.BackgroundColour ?? Colour.Transparent);
-			if (APILevel.AtLeast(21))
+			if (APILevel.AtLeast(APILevel.LOLLIPOP))
 			{
 				Elevation = configuration.ShowsSeparator ? DroidExtensions.dp(8) : 0;
 			}
@@ -153,7 +153,7 @@ namespace WelbeBex.Xplat.UI.Droid
 				if (badge == null)
 				{
 					badge = new Badge(Context);
-					itemView.AddView(badge, -2, -2, config =>
+					itemView.AddView(badge, Sizing.Wrap, Sizing.Wrap, config =>
 					{
 						config.Gravity = GravityFlags.Top;
 						config.TopMargin = DroidExtensions.dp(3);

@@ -42,10 +42,10 @@ namespace WelbeBex.Xplat.UI.Droid
 			this.View.SetBackgroundColor(Color.Black);
 
 			var holder = new LinearLayout(activity) { Orientation = Orientation.Vertical };
-			this.View.AddView(holder, -1, -1);
+			this.View.AddView(holder, Sizing.Match, Sizing.Match);
 
 			this.controllerContentView = new XContainerView(activity);
-			holder.AddView(this.controllerContentView, new LinearLayout.LayoutParams(-1, 0, 1.0f));
+			holder.AddView(this.controllerContentView, new LinearLayout.LayoutParams(Sizing.Match, 0, 1.0f));
 
 			// The fallback of 56dp is used only when the design library's height resource cannot
 			// be found.
@@ -57,7 +57,7 @@ namespace WelbeBex.Xplat.UI.Droid
 			}
 			this.tabBar.BottomNavigationView.NavigationItemSelected += this.TabBarItemSelected;
 			this.tabBar.BottomNavigationView.NavigationItemReselected += this.TabBarItemReselected;
-			holder.AddView(this.tabBar, new LinearLayout.LayoutParams(-1, tabBarHeight, 0));
+			holder.AddView(this.tabBar, new LinearLayout.LayoutParams(Sizing.Match, tabBarHeight, 0));
 
 			base.ViewDidLoad();
 			if (this.ChildControllers.Length > 0)
@@ -146,7 +146,7 @@ namespace WelbeBex.Xplat.UI.Droid
 							if (selectedView != null)
 							{
 								selectedViewController.BeginAppearanceTransition(true, false);
-								holder.AddView(selectedView, new ViewGroup.LayoutParams(-1, -1));
+								holder.AddView(selectedView, new ViewGroup.LayoutParams(Sizing.Match, Sizing.Match));
 								selectedViewController.EndAppearanceTransition();
 							}
 						}

@@ -75,7 +75,7 @@ namespace WelbeBex.Xplat.UI.Droid
 			{
 				// Ripple drawables need API level 21, so on older versions this always stays
 				// false.
-				this.useRippleHighlight = value && APILevel.AtLeast(21);
+				this.useRippleHighlight = value && APILevel.AtLeast(APILevel.LOLLIPOP);
 			}
 		}
 
