@@ -309,47 +309,47 @@ namespace WelbeBex.Xplat
 
         public void SetArrayOfObjects(string name, IEnumerable<JSONObject> value)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value);
+            nativeObject[name] = Extensions.ToNativeArray(value);
         }
 
         public void SetArrayOfArrays(string name, IEnumerable<JSONArray> value)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value);
+            nativeObject[name] = Extensions.ToNativeArray(value);
         }
 
         public void SetArrayOfStrings(string name, IEnumerable<string> value)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value);
+            nativeObject[name] = Extensions.ToNativeArray(value);
         }
 
         public void SetArrayOfBools(string name, IEnumerable<bool?> value)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value);
+            nativeObject[name] = Extensions.ToNativeArray(value);
         }
 
         public void SetArrayOfInts(string name, IEnumerable<int?> value)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value);
+            nativeObject[name] = Extensions.ToNativeArray(value);
         }
 
         public void SetArrayOfLongs(string name, IEnumerable<long?> value)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value);
+            nativeObject[name] = Extensions.ToNativeArray(value);
         }
 
         public void SetArrayOfFloats(string name, IEnumerable<float?> value)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value);
+            nativeObject[name] = Extensions.ToNativeArray(value);
         }
 
         public void SetArrayOfDoubles(string name, IEnumerable<double?> value)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value);
+            nativeObject[name] = Extensions.ToNativeArray(value);
         }
 
         public void SetArrayOfDates(string name, IEnumerable<DateTimeOffset?> value, JSONDateFormat format)
         {
-            nativeObject[name] = (JsonValue)Extensions.ToNativeArray(value, format);
+            nativeObject[name] = Extensions.ToNativeArray(value, format);
         }
 
         public void Remove(string name)

@@ -6,10 +6,9 @@ namespace WelbeBex.Xplat {
     /// </summary>
     internal static class NativeJSONObjectExtensions {
         public static JsonValue GetValueOrNull (this JsonObject obj, string name) {
-            var value = obj.GetValue(name);
             // A property that is present but JSON null is already read as null by System.Json, so
             // callers need only one null check.
-            return value;
+            return obj.GetValue(name);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace WelbeBex.Xplat.HTTP
         Uri IWebProxy.GetProxy(Uri destination)
         {
             // Built on each call from the current Host and Port, so later changes take effect.
-            return new Uri($"http://" + Host + ":" + Port);
+            return new Uri("http://" + Host + ":" + Port);
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace WelbeBex.Xplat.UI
                 // For some reason Glide drawables are always Density = 0.
                 bitmap.Density = 160;
 
-                result.Image = (Image)bitmap;
+                result.Image = bitmap;
 
                 completionHandler (result);
             }
@@ -80,7 +80,7 @@ namespace WelbeBex.Xplat.UI
             // Convert from model to string URL.
             string urlStr;
             if (model is Android.Net.Uri) {
-                urlStr = ((Java.Lang.Object)model).ToString();
+                urlStr = model.ToString();
             } else if (model is Bumptech.Glide.Load.Model.GlideUrl) {
                 urlStr = ((Bumptech.Glide.Load.Model.GlideUrl)model).ToStringUrl();
             } else {

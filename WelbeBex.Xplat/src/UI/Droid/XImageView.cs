@@ -35,11 +35,11 @@ namespace WelbeBex.Xplat.UI.Droid
 
 			public ITransition Build (Bumptech.Glide.Load.DataSource dataSource, bool isFirstResource)
 			{
-				if (optionsRef.TryGetTarget (out var options) == true) {
+				if (optionsRef.TryGetTarget (out var options)) {
 					var source = dataSource.ToImageCacheSource ();
 					// Returning null for a cache source that is not flagged means the image
 					// appears without animation.
-					if (options.AnimateTransitionFromCacheSource.HasFlag (source) == true) {
+					if (options.AnimateTransitionFromCacheSource.HasFlag (source)) {
 						// The duration is cut to whole milliseconds. Cross-fade fades the old
 						// drawable out while the new one fades in.
 						var transition = new DrawableCrossFadeFactory.Builder ((int)options.TransitionDuration.TotalMilliseconds)

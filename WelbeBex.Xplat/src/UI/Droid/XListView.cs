@@ -224,7 +224,7 @@ namespace WelbeBex.Xplat.UI.Droid {
 							// If the binder creates no section header, binding and the height
 							// change are skipped for this item.
 							if(sectionHeader!=null)
-								((sectionHeaderHolder.ItemView as XContainerView)).AddView(sectionHeader, Sizing.Match, Sizing.Match);
+								(sectionHeaderHolder.ItemView as XContainerView).AddView(sectionHeader, Sizing.Match, Sizing.Match);
 							sectionHeaderHolder.View = sectionHeader;
 						}
 
@@ -238,7 +238,7 @@ namespace WelbeBex.Xplat.UI.Droid {
 						var rowHolder = holder as TypedViewHolder<XListViewRow>;
 						if (rowHolder.View == null) {
 							var row = (XListViewRow)binder.CreateRowWithTypeCheck (typeof (XListViewRow), rowPath);
-							((rowHolder.ItemView as XContainerView)).AddView(row, Sizing.Match, Sizing.Match);
+							(rowHolder.ItemView as XContainerView).AddView(row, Sizing.Match, Sizing.Match);
 							rowHolder.View = row;
 						}
 						binder.BindRow (rowPath, rowHolder.View);

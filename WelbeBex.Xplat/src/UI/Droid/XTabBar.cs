@@ -123,7 +123,7 @@ namespace WelbeBex.Xplat.UI.Droid
 				var menuItem = nativeBar.Menu.GetItem(i);
 				// Relies on the native bar keeping its menu view as child 0, with one item view
 				// per tab in menu order.
-				var itemView = (FrameLayout)((ViewGroup)((ViewGroup)nativeBar).GetChildAt(0)).GetChildAt(i);
+				var itemView = (FrameLayout)((ViewGroup)nativeBar.GetChildAt(0)).GetChildAt(i);
 				BindIcon(i, i == nativeBar.SelectedItemId);
 				// Badges are TextViews too, so they are filtered out here to keep their own white
 				// text and size.
@@ -329,11 +329,10 @@ namespace WelbeBex.Xplat.UI.Droid
 			};
 			var colors = new int[]
 			{
-				(int)(Color)selected.Value,
-				(int)(Color)unselected.Value,
+				(Color)selected.Value,
+				(Color)unselected.Value,
 			};
-			var colourStateList = new ColorStateList(states, colors);
-			return colourStateList;
+			return new ColorStateList(states, colors);
 		}
 
 		/// <summary>
@@ -344,7 +343,7 @@ namespace WelbeBex.Xplat.UI.Droid
 		private void DisableShiftMode()
 		{
 			// Source: https://stackoverflow.com/questions/40699140/how-to-disable-fixed-mode-for-bottomnavigationview
-			var menuView = (ViewGroup)((ViewGroup)nativeBar).GetChildAt(0);
+			var menuView = (ViewGroup)nativeBar.GetChildAt(0);
 			try
 			{
 				// Set 'shiftingMode' to false

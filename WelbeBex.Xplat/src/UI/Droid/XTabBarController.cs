@@ -71,9 +71,8 @@ namespace WelbeBex.Xplat.UI.Droid
 			}
 		}
 
-		internal virtual void SetControllers(XViewController[] controllers, bool animated)
+		internal virtual void SetControllers(XViewController[] newControllers, bool animated)
 		{
-			var newControllers = controllers;
 			// Controllers present in both the old and new sets stay attached, and only new ones
 			// are added. Any change resets the selection to tab 0, and the controller shown until
 			// then disappears unless it is the new tab 0.

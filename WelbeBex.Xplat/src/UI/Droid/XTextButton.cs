@@ -173,22 +173,21 @@ namespace WelbeBex.Xplat.UI.Droid
 				this.useRippleHighlight ? this.backgroundColour.ContrastingBlackOrWhite() : this.backgroundColour.DarkerShade();
 
 			var normalDrawable = new GradientDrawable();
-			normalDrawable.SetColor((int)(Color)this.backgroundColour);
+			normalDrawable.SetColor((Color)this.backgroundColour);
 			normalDrawable.SetCornerRadius(DroidExtensions.dp(this.CornerRadius));
 			normalDrawable.SetStroke(DroidExtensions.dp(this.BorderWidth), (Color)this.BorderColour);
 
 			if (this.useRippleHighlight)
 			{
-				Drawable selectedDrawable = new MaskedRippleDrawable(
+				this.Background = new MaskedRippleDrawable(
 					normalDrawable,
 					highlightColour,
 					DroidExtensions.dp(this.CornerRadius));
-				this.Background = selectedDrawable;
 			}
 			else
 			{
 				var highlightedDrawable = new GradientDrawable();
-				highlightedDrawable.SetColor((int)(Color)highlightColour);
+				highlightedDrawable.SetColor((Color)highlightColour);
 				highlightedDrawable.SetCornerRadius(DroidExtensions.dp(this.CornerRadius));
 				highlightedDrawable.SetStroke(DroidExtensions.dp(this.BorderWidth), (Color)this.BorderColour);
 

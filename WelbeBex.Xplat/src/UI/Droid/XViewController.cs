@@ -541,13 +541,12 @@ namespace WelbeBex.Xplat.UI.Droid
                     {
                         visibleController = (XViewController)navigationController.TopController;
                     }
-                    var descendant = presented.View;
+                    var controllerView = presented.View;
                     // If the presented controller has no view nothing happens and completion never
                     // runs.
-                    if (descendant != null)
+                    if (controllerView != null)
                     {
                         isUpdating = true;
-                        var controllerView = descendant;
                         Action complete = delegate ()
                         {
                             (controllerView.Parent as Android.Views.ViewGroup)?.RemoveView(controllerView);
