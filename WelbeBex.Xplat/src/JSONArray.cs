@@ -27,8 +27,8 @@ namespace WelbeBex.Xplat {
         /// Count of items that the current instance contains.
         /// </summary>
         public int Count {
-            // The wrapped array is never null, because the constructor rejects null and no shown
-            // code assigns it elsewhere.
+            // The wrapped array is never null, because the constructor rejects null and nothing
+            // assigns it elsewhere.
             get { return nativeArray.Count; }
         }
 
@@ -391,16 +391,16 @@ namespace WelbeBex.Xplat {
 
             // Both sides are copied into lists so their counts can be compared before any
             // item-by-item work.
-            var t1 = new List<object>();
-            var t2 = new List<object>();
+            var itemsA = new List<object>();
+            var itemsB = new List<object>();
 
-            foreach (object innerValA in a) t1.Add(innerValA);
-            foreach (object innerValB in b) t2.Add(innerValB);
+            foreach (object innerValA in a) itemsA.Add(innerValA);
+            foreach (object innerValB in b) itemsB.Add(innerValB);
 
-            if (t1.Count != t2.Count) return false;
+            if (itemsA.Count != itemsB.Count) return false;
 
-            for (var i = 0; i < t1.Count; i++) {
-                object innerValA = t1[i], innerValB = t2[i];
+            for (var i = 0; i < itemsA.Count; i++) {
+                object innerValA = itemsA[i], innerValB = itemsB[i];
 
                 // Items must have the same runtime type; null matches only null. Objects and
                 // arrays are compared recursively, and other values by value, e.g. strings "a"

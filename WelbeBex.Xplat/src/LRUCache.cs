@@ -82,7 +82,7 @@ namespace WelbeBex.Xplat
 			if (created == null)
 				return null;
 
-			TValue nonNullMapValue;
+			TValue existingValue;
 
 			lock (locker)
 			{
@@ -91,13 +91,13 @@ namespace WelbeBex.Xplat
 				// If another thread stored a value while Create ran, that value is kept. Writing
 				// created and then restoring the existing value moves the key to the end, and size
 				// is unchanged.
-				dictionary.TryGetValue(key, out nonNullMapValue);
+				dictionary.TryGetValue(key, out existingValue);
 
 				dictionary[key] = created;
 
-				if (nonNullMapValue != null)
+				if (existingValue != null)
 				{
-					dictionary[key] = nonNullMapValue;
+					dictionary[key] = existingValue;
 				}
 				else
 				{
@@ -105,12 +105,12 @@ namespace WelbeBex.Xplat
 				}
 			}
 
-			if (nonNullMapValue != null)
+			if (existingValue != null)
 			{
 				// Reports the created value as discarded in favour of the value already present.
-				EntryRemoved(false, key, created, nonNullMapValue);
+				EntryRemoved(false, key, created, existingValue);
 
-				return nonNullMapValue;
+				return existingValue;
 			}
 
 			TrimToSize(maxSize);

@@ -14,25 +14,25 @@ namespace WelbeBex.Xplat
         /// </summary>
         /// <param name="path">Path to the process (launcher or executable).</param>
         /// <param name="args">Optional arguments to pass to the process at startup.</param>
-        /// <param name="maximumTime">How long the given task should block until is has closed. If null, it will block indefinitely until the process returns.</param>
+        /// <param name="maximumTime">How long the given process should block until is has closed. If null, it will block indefinitely until the process returns.</param>
         /// <returns>Equivalent (trimmed) console text result from the final execution of the process.</returns>
         public static string Execute(string path, string args = null, TimeSpan? maximumTime = null, bool traceOnlyLogging = false)
         {
             // Used only in log messages; the process receives path and args separately.
-            string linkedArgs = path + " " + args;
+            string commandLine = path + " " + args;
             if (!traceOnlyLogging)
-                Log.Verbose("Shell.Execute(" + linkedArgs + ") started.", null);
+                Log.Verbose("Shell.Execute(" + commandLine + ") started.", null);
 
             // UseShellExecute must be false for stream redirection. Stderr is redirected so it can
             // be logged line by line instead of printed.
-            using (var task = new Process { StartInfo = { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, FileName = path, Arguments = args } })
+            using (var process = new Process { StartInfo = { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, FileName = path, Arguments = args } })
             {
-                task.ErrorDataReceived += (sender, e) => { if (!traceOnlyLogging && e.Data != null) Log.Error("Shell.Execute(" + linkedArgs + ") error: " + e.Data, null); };
-                task.Start();
+                process.ErrorDataReceived += (sender, e) => { if (!traceOnlyLogging && e.Data != null) Log.Error("Shell.Execute(" + commandLine + ") error: " + e.Data, null); };
+                process.Start();
                 // Both pipes are read asynchronously, so neither can fill up and block the child.
-                task.BeginErrorReadLine();
+                process.BeginErrorReadLine();
 
-                var output = task.StandardOutput.ReadToEndAsync();
+                var output = process.StandardOutput.ReadToEndAsync();
 
                 if (maximumTime != null)
                 {
@@ -42,13 +42,13 @@ namespace WelbeBex.Xplat
                     // The cast is safe after clamping; e.g. 30 days (2,592,000,000 ms) is clamped
                     // to 2,147,483,647 ms, about 24.8 days. A timeout returns "" without killing the
                     // process.
-                    if (!task.WaitForExit((int) maximumTime.Value.TotalMilliseconds))
+                    if (!process.WaitForExit((int) maximumTime.Value.TotalMilliseconds))
                         return "";
                 }
-                else task.WaitForExit();
+                else process.WaitForExit();
 
                 if (!traceOnlyLogging)
-                    Log.Verbose("Shell.Execute(" + linkedArgs + ") exited.", null);
+                    Log.Verbose("Shell.Execute(" + commandLine + ") exited.", null);
 
                 // The result is never null; a silent process gives "".
                 return output.Result?.Trim() ?? "";

@@ -63,7 +63,7 @@ namespace WelbeBex.Xplat.UI
             public Button(IButtonView customView)
             {
                 this.customView = customView;
-                this.customView.Actioned += (a, b) =>
+                this.customView.Actioned += (sender, e) =>
                 {
                     this.Handler?.Invoke();
                 };

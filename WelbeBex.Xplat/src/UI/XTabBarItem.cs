@@ -69,7 +69,7 @@ namespace WelbeBex.Xplat.UI
         }
 
         /// <summary>
-        /// Private and never read by the shown code; setting it raises no state change.
+        /// Private and never read; setting it raises no state change.
         /// </summary>
         Colour? SelectedTitleColour { get; set; }
 

@@ -51,12 +51,12 @@ namespace WelbeBex.Xplat.Windows
         /// </summary>
         private static string InitDeviceIdentifier()
         {
-            using (var sqemKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Cryptography"))
+            using (var cryptographyKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Cryptography"))
             {
-                if (sqemKey != null)
+                if (cryptographyKey != null)
                 {
-                    Console.WriteLine(sqemKey.GetValue("MachineGuid"));
-                    return sqemKey.GetValue("MachineGuid") as string;
+                    Console.WriteLine(cryptographyKey.GetValue("MachineGuid"));
+                    return cryptographyKey.GetValue("MachineGuid") as string;
                 }
             }
 

@@ -139,10 +139,10 @@ namespace WelbeBex.Xplat.UI.Droid
 			var listener = new System.Action<ImageLoadResult> (result => {
 				// The handler is read when the load finishes, so it can still be changed after the
 				// load starts. It is always invoked on the main thread.
-				var calleeHandler = options.CompletionHandler;
-				if (calleeHandler != null) {
+				var completionHandler = options.CompletionHandler;
+				if (completionHandler != null) {
 					Async.DoOnMain (() => {
-						calleeHandler (result);
+						completionHandler (result);
 					});
 				}
 			});

@@ -168,7 +168,7 @@ namespace WelbeBex.Xplat.UI.Droid {
 						holder = new TypedViewHolder<XListViewRow> (container);
 						// The position is read at tap time, so a recycled holder reports where it
 						// now sits.
-						container.Click += (a, b) => OnClick (holder.AdapterPosition);
+						container.Click += (sender, e) => OnClick (holder.AdapterPosition);
 						break;
 
 					case ItemType.SectionHeader:
